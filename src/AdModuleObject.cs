@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class AdModuleObject : MonoBehaviour {
+	
+	public static void init()
+	{
+        AdController.Show();
+    }
+	
+	void OnDestroy () 
+	{
+		AdController.Hide();
+	}
+
+}
