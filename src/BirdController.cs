@@ -209,7 +209,7 @@ public class BirdController : MonoBehaviour, IUndo
         _queueBubbles.refreshQueueByCount();
     }
 
-    public void subBubbles(int count, bool withChangeColor)
+    public void subBubbles(int count, bool withChangeColor = false)
     {
         _countAvailableBubbles -= count;
         refreshCountBubbles(withChangeColor);

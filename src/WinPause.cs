@@ -31,7 +31,7 @@ public class WinPause : BaseWindow {
 		// reloads.
 		gameObject.SetActive(false);
 		GlobalDataKeeper.fromRestart = true;
-		GlobalDataKeeper.runtime.loadLevel("interface", noAds: false);
+		GlobalDataKeeper.runtime.loadLevel("interface", showPanel: false);
 	}
 
 	void btnResumeClick(BaseButton btn) {
@@ -41,7 +41,7 @@ public class WinPause : BaseWindow {
 
 	void btnSelectClick(BaseButton btn) {
 		MenuController.runtime.OpenWindow(MenuController.Window.WinBubbling, true);
-		GlobalDataKeeper.runtime.loadLevel("interface", noAds: false);
+		GlobalDataKeeper.runtime.loadLevel("interface", showPanel: false);
 	}
 
 	void btnSettingsClick(BaseButton btn) {

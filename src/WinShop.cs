@@ -36,7 +36,7 @@ public class WinShop : BaseWindow {
 
 		GoalInfo goal = GlobalDataKeeper.runtime.selectedLevel.staticInfo.goal;
 		// Goals that are absent or already completed are not shown.
-		if(goal.type == GoalType.None || goal.isCompleted) {
+		if(goal.type == GoalInfo.GoalType.None || goal.isCompleted) {
 			goal = null;
 		}
 		if(goal != null) {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
+using com.daltarix.madagascar.inapps;
 
 namespace com.daltarix.madagascar.flurry
 {
