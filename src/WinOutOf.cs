@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using com.daltarix.madagascar.bd;
 using com.daltarix.madagascar.flurry;
 using com.daltarix.madagascar.inapps;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using com.daltarix.madagascar.bd;
 using com.daltarix.madagascar.inapps;
 public class WinVCBank : BaseWindow {
 	public static WinVCBank runtime;

@@ -1,0 +1,121 @@
+// Stand-in for Unity 4's engine API: textures, audio, animation clips and particle systems as named
+// placeholders that keep their state (a size, isPlaying for a clip's length in game time) and draw or play nothing.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        internal int w, h;
+        public virtual int width { get { return w; } }
+        public virtual int height { get { return h; } }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height)
+        {
+            w = width;
+            h = height;
+        }
+    }
+
+    public sealed class AudioClip : Object
+    {
+        readonly float seconds;
+
+        /// <summary>A placeholder clip of that name and length in seconds.</summary>
+        public AudioClip(string name, float length)
+        {
+            this.name = name;
+            seconds = length;
+        }
+
+        public float length { get { return seconds; } }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool playOnAwake = true;
+        public float volume = 1f;
+        public bool loop;
+        [NonSerialized] double startedAt = double.NaN;
+
+        public void Play() { startedAt = IsNull(clip) ? double.NaN : Engine.time; }
+        public void Stop() { startedAt = double.NaN; }
+
+        /// <summary>From Play until Stop, or until the clip's length has passed when not looping.</summary>
+        public bool isPlaying
+        {
+            get { return !double.IsNaN(startedAt) && !IsNull(clip) && (loop || Engine.time - startedAt < clip.length); }
+        }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        readonly float seconds;
+
+        /// <summary>A placeholder clip of that name and length in seconds.</summary>
+        public AnimationClip(string name, float length)
+        {
+            this.name = name;
+            seconds = length;
+        }
+
+        public float length { get { return seconds; } }
+    }
+
+    public class Animation : Behaviour
+    {
+        /// <summary>The default clip, played by Play().</summary>
+        public AnimationClip clip;
+        List<KeyValuePair<string, AnimationClip>> clips = new List<KeyValuePair<string, AnimationClip>>();
+        [NonSerialized] AnimationClip playing;
+        [NonSerialized] double startedAt;
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            clips.RemoveAll(p => p.Key == newName);
+            clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
+        }
+
+        public bool Play() { return Start(clip); }
+
+        public bool Play(string animation)
+        {
+            AnimationClip c = clips.Find(p => p.Key == animation).Value;
+            if (IsNull(c) && !IsNull(clip) && clip.name == animation) c = clip;
+            if (IsNull(c)) Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+            return Start(c);
+        }
+
+        bool Start(AnimationClip c)
+        {
+            if (IsNull(c)) return false;
+            playing = c;
+            startedAt = Engine.time;
+            return true;
+        }
+
+        /// <summary>While the clip started last is within its length in game time.</summary>
+        public bool isPlaying { get { return !IsNull(playing) && Engine.time - startedAt < playing.length; } }
+    }
+
+    public class ParticleSystem : Component
+    {
+        [NonSerialized] bool running;
+
+        public void Play() { Play(true); }
+
+        public void Play(bool withChildren)
+        {
+            running = true;
+            if (withChildren)
+                foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) p.running = true;
+        }
+
+        public bool isPlaying { get { return running; } }
+    }
+}
