@@ -40,6 +40,8 @@ public static class InterfaceScene
             Vector3 p = IslandPosition(i);
             BaseButton b = Button("btnIsland_" + (i + 1).ToString("D2"), content, "open", null, p, 200, 160);
             b.label = Label("lbl_number", b.transform, (i + 1).ToString(), new Vector3(0, -60, -1));
+            // No disabled sprite: WinMap shows a locked island through its enabled sprite name.
+            b.disabledSpriteName = null;
             BtnIsland island = b.gameObject.AddComponent<BtnIsland>();
             GameObject stars = Obj("stars", b.transform, new Vector3(0, 90, -1));
             Sprite("star", stars.transform, "star", new Vector3(-40, 0, 0), 30, 30);
