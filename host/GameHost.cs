@@ -102,7 +102,7 @@ public static class GameHost
         return (result.Length > 0 ? result + " -> " : "") + changed;
     }
 
-    const string Help = "commands: click NAME | touch X Y | drag NAME DX DY | key escape | answer yes|no | wait SECONDS | show | quit";
+    const string Help = "commands: click NAME | touch X Y | drag NAME DX DY | key escape | answer yes|no | wait SECONDS | pause | resume | show | quit";
 
     /// <summary>
     /// A command's action. Returns what it did (a leading "!" when nothing happened and no settle
@@ -144,6 +144,16 @@ public static class GameHost
                 }
                 Engine.Run(Num(a[1]));
                 return "waited " + a[1] + " s";
+            case "pause":
+            case "resume":
+                // The app leaves or comes back to the screen: Unity tells every active script.
+                bool pause = cmd == "pause";
+                foreach (GameObject go in Engine.AllObjects.Where(g => g.activeInHierarchy).ToList())
+                {
+                    go.SendMessage("OnApplicationPause", pause, SendMessageOptions.DontRequireReceiver);
+                    go.SendMessage("OnApplicationFocus", !pause, SendMessageOptions.DontRequireReceiver);
+                }
+                return cmd + "d";
         }
         return null;
     }

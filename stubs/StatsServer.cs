@@ -2,6 +2,7 @@
 // POST bodies:
 //   {"type":"put","values":{"id":"..","data":[60 scores]}}  stores that player's scores, answers {"result":"ok"}
 //   {"type":"get","values":["id",..]}  answers {"values":[{"id":"..","data":[..]},..]} for the ids it has
+// Started with a file, it reads the stored scores from it ({"id":[scores],..}) and writes them back on each put.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,15 +17,21 @@ public class StatsServer
     public Dictionary<string, int[]> scores = new Dictionary<string, int[]>();
     public List<string> requests = new List<string>();
     public int port;
+    public string file;
 
     HttpListener _listener;
     Task _loop;
 
     public string url { get { return "http://127.0.0.1:" + port + "/"; } }
 
-    public void start(int port)
+    public void start(int port, string file = null)
     {
         this.port = port;
+        this.file = file;
+        if (file != null && File.Exists(file))
+        {
+            scores = JsonSerializer.Deserialize<Dictionary<string, int[]>>(File.ReadAllText(file));
+        }
         _listener = new HttpListener();
         _listener.Prefixes.Add(url);
         _listener.Start();
@@ -117,6 +124,10 @@ public class StatsServer
                 lock (scores)
                 {
                     scores[id] = data.ToArray();
+                    if (file != null)
+                    {
+                        File.WriteAllText(file, JsonSerializer.Serialize(scores));
+                    }
                 }
                 return "{\"result\":\"ok\"}";
             }
