@@ -115,6 +115,10 @@ public class ServicesTests : IDisposable
         TestGame.Run("click btnFacebook_", "wait 2", "click btnIsland_01", "wait 2", "click btnLvl_01", "wait 1");
 
         Assert.NotNull(WinShop.runtime);
+        // Each friend's picture sits on the level after the last one they scored on.
+        List<string> buttons = Engine.AllObjects.Where(g => g.activeInHierarchy && g.name.StartsWith("FriendAvatar_"))
+            .Select(g => g.transform.parent.parent.name).OrderBy(n => n).ToList();
+        Assert.Equal(serverUp ? new[] { "btnLvl_02", "btnLvl_05" } : new[] { "btnLvl_01", "btnLvl_01" }, buttons);
         List<string> names = WinShop.runtime.GetComponentsInChildren<LeaderBoard_Avatar>().Select(a => a.nameLabel.text + " " + a.score.text).ToList();
         if (serverUp)
         {
