@@ -22,9 +22,10 @@ public static class GameHost
 
     /// <summary>
     /// A fresh game on that data folder: the engine and the project's kept statics are reset, the
-    /// scenes registered and "preloader" loaded and played for a few frames.
+    /// scenes registered and "preloader" loaded and played for a few frames. With `levels` (a
+    /// level server's base URL) the level update asks it, at the code's own paths.
     /// </summary>
-    public static string Start(string dataDir)
+    public static string Start(string dataDir, string levels = null)
     {
         quit = false;
         Prefabs.Ensure();
@@ -33,6 +34,12 @@ public static class GameHost
         ResetStatics();
         Scenes.RegisterAll();
         Engine.LoadScene("preloader");
+        if (levels != null)
+        {
+            GlobalDataKeeper gdk = GlobalDataKeeper.runtime;
+            gdk.versionLink = new Uri(new Uri(levels), new Uri(gdk.versionLink).AbsolutePath).ToString();
+            gdk.updatesLink = new Uri(new Uri(levels), new Uri(gdk.updatesLink).AbsolutePath).ToString();
+        }
         Frames(10);
         return "started (data " + dataDir + "): " + Describe(Snap());
     }
@@ -504,6 +511,10 @@ public static class GameHost
             sb.AppendLine(string.Format("player: bananas {0}, gems {1}, energy {2}, keys {3}, level to play {4}",
                 gdk.bananas, gdk.gems, gdk.energy, gdk.availableKeys, gdk.levelToPlay != null ? gdk.levelToPlay.num : 0));
         }
+        List<string> playing = Engine.AllObjects.Select(g => g.GetComponent<AudioSource>())
+            .Where(a => a != null && a.isPlaying).Select(a => a.clip.name).Distinct().ToList();
+        sb.AppendLine(string.Format("audio: sound {0}, music {1}, playing {2}", SoundController.SoundSwitch ? "on" : "off",
+            SoundController.MusicSwitch ? "on" : "off", playing.Count == 0 ? "(nothing)" : string.Join(", ", playing)));
         if (s.dialog != null)
         {
             sb.AppendLine("dialog: \"" + s.dialog + "\" (answer yes|no)");

@@ -2,30 +2,36 @@ using System;
 using System.IO;
 
 /// <summary>
-/// `dotnet run --project host [-- --data DIR]`: starts the game on the data folder (default
-/// ./data) and runs the commands read from standard input, one a line, until EOF or `quit`.
+/// `dotnet run --project host [-- --data DIR] [--levels URL]`: starts the game on the data folder
+/// (default ./data), with the level server at URL if given, and runs the commands read from
+/// standard input, one a line, until EOF or `quit`.
 /// </summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
         string dataDir = Path.Combine(Directory.GetCurrentDirectory(), "data");
+        string levels = null;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length)
             {
                 dataDir = args[++i];
             }
+            else if (args[i] == "--levels" && i + 1 < args.Length)
+            {
+                levels = args[++i];
+            }
             else
             {
-                Console.Error.WriteLine("usage: dotnet run --project host [-- --data DIR]");
+                Console.Error.WriteLine("usage: dotnet run --project host [-- --data DIR] [--levels URL]");
                 return 2;
             }
         }
         dataDir = Path.GetFullPath(dataDir);
         Directory.CreateDirectory(dataDir);
 
-        Console.WriteLine(GameHost.Start(dataDir));
+        Console.WriteLine(GameHost.Start(dataDir, levels));
 
         string line;
         while (!GameHost.quit && (line = Console.ReadLine()) != null)

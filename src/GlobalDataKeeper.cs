@@ -298,6 +298,9 @@ public class GlobalDataKeeper : MonoBehaviour
 
     void Start()
     {
+        // The level files the update unpacks are read by the next start's Load.
+        setUpDebugLinks();
+        StartCoroutine(checkLevelsUpdates());
         // Load must run first because PlayerPrefsCorrection reads levelToPlay and lastPlayedLevel.
         Load();
         PlayerPrefsCorrection();
@@ -501,10 +504,8 @@ public class GlobalDataKeeper : MonoBehaviour
             // the slot number at the end.
             l.num = xmlIndex + 1;
             l.buyedBoosts = new List<Boost>();
-            // Keys here use xmlIndex, while Save uses the list index. The two agree only while i <
-            // xmlLevelsCount.
-            l.gainedStars = PlayerPrefs.GetInt("Level_" + xmlIndex + "_stars", 0);
-            l.playerHighScore = PlayerPrefs.GetInt("Level_" + xmlIndex + "_playerHighscore", 0);
+            l.gainedStars = PlayerPrefs.GetInt("Level_" + i + "_stars", 0);
+            l.playerHighScore = PlayerPrefs.GetInt("Level_" + i + "_playerHighscore", 0);
             l.scoreBoard = new List<HighscoreEntry>();
             l.staticInfo = Common.getLevelInfoFromXML(l.num);
 
@@ -516,13 +517,13 @@ public class GlobalDataKeeper : MonoBehaviour
                 // 1000 points: 1500, 1200, 900, 600, 300, 0, then down to -1200 for row 9.
                 h.score = (int)(l.staticInfo.stars[2].nedeedPoints * 1.5f * (1 - j / 5.0f));
 
-                h.playerName = PlayerPrefs.GetString("Level_" + xmlIndex + "highscore_" + j + "_name", h.playerName);
-                h.score = PlayerPrefs.GetInt("Level_" + xmlIndex + "highscore_" + j + "_score", h.score);
+                h.playerName = PlayerPrefs.GetString("Level_" + i + "highscore_" + j + "_name", h.playerName);
+                h.score = PlayerPrefs.GetInt("Level_" + i + "highscore_" + j + "_score", h.score);
                 l.scoreBoard.Add(h);
             }
 
             var goal = l.staticInfo.goal;
-            string goalLevelKey = string.Format("Level_{0}_goalIsCompleted", xmlIndex);
+            string goalLevelKey = string.Format("Level_{0}_goalIsCompleted", i);
             goal.isCompleted = PlayerPrefs.GetInt(goalLevelKey, 0) == 1;
             // Every goal with a type is added, whether or not it is completed.
             if (goal.type != GoalInfo.GoalType.None)
