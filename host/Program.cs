@@ -2,10 +2,11 @@ using System;
 using System.IO;
 
 /// <summary>
-/// `dotnet run --project host [-- --data DIR]`: starts the game on the data folder (default
-/// ./data) and runs the commands read from standard input, one a line, until EOF or `quit`.
-/// `--stats PORT` starts the stats server stand-in on 127.0.0.1:PORT for the run, keeping its
-/// scores in DIR/stats.json, and points JSONControll at it.
+/// `dotnet run --project host [-- --data DIR] [--stats PORT] [--levels URL]`: starts the game on the
+/// data folder (default ./data), with the level server at URL if given, and runs the commands read
+/// from standard input, one a line, until EOF or `quit`. `--stats PORT` starts the stats server
+/// stand-in on 127.0.0.1:PORT for the run, keeping its scores in DIR/stats.json, and points
+/// JSONControll at it.
 /// </summary>
 public static class Program
 {
@@ -13,6 +14,7 @@ public static class Program
     {
         string dataDir = Path.Combine(Directory.GetCurrentDirectory(), "data");
         int statsPort = 0;
+        string levels = null;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length)
@@ -23,9 +25,13 @@ public static class Program
             {
                 i++;
             }
+            else if (args[i] == "--levels" && i + 1 < args.Length)
+            {
+                levels = args[++i];
+            }
             else
             {
-                Console.Error.WriteLine("usage: dotnet run --project host [-- --data DIR] [--stats PORT]");
+                Console.Error.WriteLine("usage: dotnet run --project host [-- --data DIR] [--stats PORT] [--levels URL]");
                 return 2;
             }
         }
@@ -39,7 +45,7 @@ public static class Program
             stats.start(statsPort, Path.Combine(dataDir, "stats.json"));
             JSONControll.serverURL = stats.url;
         }
-        Console.WriteLine(GameHost.Start(dataDir));
+        Console.WriteLine(GameHost.Start(dataDir, levels));
 
         string line;
         while (!GameHost.quit && (line = Console.ReadLine()) != null)
