@@ -9,6 +9,33 @@ using Xunit;
 /// </summary>
 public class DataTests
 {
+    /// <summary>
+    /// Starts level n (from 5 on, as the shop's Play does): the level selected, its bought boosts with it.
+    /// </summary>
+    internal static void PlayLevel(int n, params string[] boosts)
+    {
+        TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", n));
+        TestGame.Run("wait 1");
+        if (n < 5)
+        {
+            TestGame.Run("wait 4");
+            return;
+        }
+        GlobalDataKeeper gdk = GlobalDataKeeper.runtime;
+        gdk.selectedLevel = gdk.levels[n - 1];
+        foreach (string boost in boosts)
+        {
+            gdk.selectedLevel.buyedBoosts.Add(BoostFactory.createBoost(boost));
+        }
+        gdk.loadLevel("game");
+        TestGame.Run("wait 5");
+    }
+
+    internal static T Find<T>() where T : Component
+    {
+        return Engine.AllObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
+    }
+
     /// <summary>The grid of the level being played, row by row as bubble codes ("." empty).</summary>
     internal static string[] Field()
     {
@@ -36,14 +63,21 @@ public class DataTests
     [InlineData(2)]
     [InlineData(3)]
     [InlineData(4)]
+    [InlineData(13)]
+    [InlineData(19)]
+    [InlineData(25)]
+    [InlineData(31)]
+    [InlineData(37)]
+    [InlineData(43)]
+    [InlineData(49)]
+    [InlineData(55)]
     public void TutorialLevelsStartPlayable(int level)
     {
-        TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", level));
-        TestGame.Run("wait 5", "touch 384 700", "wait 3");
+        PlayLevel(level);
+        TestGame.Run("touch 384 700", "wait 3");
 
         Assert.Equal(level, GlobalDataKeeper.runtime.selectedLevel.num);
-        BirdController bird = Engine.AllObjects.Select(g => g.GetComponent<BirdController>()).First(c => c != null);
-        Assert.Equal(GlobalDataKeeper.runtime.selectedLevel.staticInfo.bubblesCount - 1, bird.getCountAvailableBubble());
+        Assert.Equal(GlobalDataKeeper.runtime.selectedLevel.staticInfo.bubblesCount - 1, Find<BirdController>().getCountAvailableBubble());
         Assert.Empty(Engine.exceptions);
     }
 
