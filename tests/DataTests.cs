@@ -10,7 +10,8 @@ using Xunit;
 public class DataTests
 {
     /// <summary>
-    /// Starts level n (from 5 on, as the shop's Play does): the level selected, its bought boosts with it.
+    /// Starts level n (from 5 on as the shop's Play does: the level selected, its bought boosts
+    /// with it).
     /// </summary>
     internal static void PlayLevel(int n, params string[] boosts)
     {
@@ -39,7 +40,7 @@ public class DataTests
     /// <summary>The grid of the level being played, row by row as bubble codes ("." empty).</summary>
     internal static string[] Field()
     {
-        BubblesGridController grid = Engine.AllObjects.Select(g => g.GetComponent<BubblesGridController>()).First(c => c != null);
+        BubblesGridController grid = Find<BubblesGridController>();
         return Enumerable.Range(0, grid.height)
             .Select(i => string.Join(" ", grid.getString(i).Select(b => b == null ? "." : ((int)b.getType()).ToString())))
             .ToArray();
@@ -117,7 +118,7 @@ public class DataTests
     }
 
     [Fact]
-    public void BubbleFactoryHasEveryKindOfTheCodeAndNoOther()
+    public void BubbleFactoryHasEveryKindOfTheCodeAndNoneForAnUnknownCode()
     {
         ItemsFactory factory = new GameDataParser().Parse("GameData/Bubble");
 
