@@ -192,6 +192,7 @@ public class BubblesGridController : MonoBehaviour, IUndo {
                     b.simpleDestroy(0, false, false, true);
                 }
             }
+            _bubbles[i].Clear();
         }
         stabilizeHeight();
         _scroleController.updateScroll();

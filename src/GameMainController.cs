@@ -49,8 +49,8 @@ public class GameMainController : MonoBehaviour
         _gridController.init(_lemurController, _birdController, _gridScroller, _queueBubbles, _counterTypes, _scoreStriker, _undoController);
         _readyGoShower.ShowReadyLabel();   
         _undoController.init(_gridController, _birdController, _queueBubbles, _scoreStriker, _babiesController);
-        _wheel.init(_touchController, _queueBubbles, _birdController, _counterTypes, _undoController);
         _birdController.init(_queueBubbles, _lemurController);
+        _wheel.init(_touchController, _queueBubbles, _birdController, _counterTypes, _undoController);
         _lemurController.init(_gridController, _birdController, _undoController, _tutorialController);          
         GoalsController.runtime.init();
         _gridScroller.init(_gridController);
