@@ -20,6 +20,8 @@ public class GoalsController
     /// The goal type must be 1 to 5 and not already completed, otherwise no goal is tracked.
     /// </summary>
     public void init() {        
+        curRow = 0;
+        _isBeforBounce = true;
         var goal = GlobalDataKeeper.runtime.selectedLevel.staticInfo.goal;
         int ind = (int)goal.type;
         if (goal.param != string.Empty) {

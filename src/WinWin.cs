@@ -34,6 +34,7 @@ public class WinWin : BaseWindow {
 		_isLoose = !isWin;
 		_score = score;
 		// Determine gained stars
+		_gainedStar = 1;
 		List<XMLStarInfo> starList = GlobalDataKeeper.runtime.selectedLevel.staticInfo.stars;
 		for(int i = starList.Count-1; i >= 0; i--) {
 			XMLStarInfo star = starList[i];
