@@ -176,23 +176,27 @@ public class LevelTests
 
     // ================= 25 goals =================
 
+    /// <summary>Goals checked on a one-shot win: "1*" is the codes 10-17 (the cyan prisoner among them).</summary>
     [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void ADontSwapGoalIsCompletedAndSavedWithAKeyOnlyWithoutASwap(bool swap)
+    [InlineData("dontSwap", "", OneShotWin, false, true)]
+    [InlineData("dontSwap", "", OneShotWin, true, false)]
+    [InlineData("dontPopColor", "2", OneShotWin, false, true)]
+    [InlineData("dontPopColor", "1*", OneShotWin, false, false)]
+    [InlineData("popAllColor", "15", OneShotWin + "/15", false, false)] // the steel under the row drops
+    public void AGoalCompletedIsSavedAndGivesAKeyBeforeTheResult(string type, string param, string rows, bool swap, bool completed)
     {
-        Play(5, 10, OneShotWin, goal: "<goal type=\"dontSwap\" param=\"\">No swaps</goal>");
+        Play(5, 10, rows, goal: "<goal type=\"" + type + "\" param=\"" + param + "\">goal</goal>");
         if (swap)
         {
             TestGame.Run("click btnSwap");
         }
         TestGame.Run(ShootUp, "wait 8");
 
-        Assert.Equal(swap ? "winWin" : "WinGoals", Windows().Last());
-        TestGame.Run(swap ? "wait 1" : "click btnClose_ok");
+        Assert.Equal(completed ? "WinGoals" : "winWin", Windows().Last());
+        TestGame.Run(completed ? "click btnClose_ok" : "wait 1");
         Assert.Equal("winWin", Windows().Last());
-        Assert.Equal(swap ? 0 : 1, PlayerPrefs.GetInt("availableKeys"));
-        Assert.Equal(swap ? 0 : 1, PlayerPrefs.GetInt("Level_4_goalIsCompleted"));
+        Assert.Equal(completed ? 1 : 0, PlayerPrefs.GetInt("availableKeys"));
+        Assert.Equal(completed ? 1 : 0, PlayerPrefs.GetInt("Level_4_goalIsCompleted"));
     }
 
     /// <summary>Level 5 and then level 6 (by Next) with a goal each, each won in one straight shot.</summary>
@@ -279,8 +283,10 @@ public class LevelTests
         Assert.Equal(7, Shots());
     }
 
-    [Fact]
-    public void OutOfShotsRefusedShowsTheLossWithNoRewardAndCloseGoesToTheMap()
+    [Theory]
+    [InlineData("btnClose_", "interface")]
+    [InlineData("btnRestart_", "game")]
+    public void OutOfShotsRefusedShowsTheLossWithNoRewardThenTheMapOrTheLevelAgain(string button, string scene)
     {
         Play(5, 1, Walled);
         TestGame.Run(ShootUp, "wait 5", "click btnClose_");
@@ -292,8 +298,9 @@ public class LevelTests
         Assert.Equal(0, GlobalDataKeeper.runtime.bananas);
         Assert.Equal(0, GlobalDataKeeper.runtime.selectedLevel.gainedStars);
         Assert.Equal(5, GlobalDataKeeper.runtime.levelToPlay.num);
-        TestGame.Run("click btnClose_", "wait 3");
-        Assert.Equal("interface", Application.loadedLevelName);
+        TestGame.Run("click " + button, "wait 6");
+        Assert.Equal(scene, Application.loadedLevelName);
+        Assert.True(scene != "game" || Shots() == 1);
     }
 
     /// <summary>A doom bubble touched by the first shot; sludge that spreads onto babies after five.</summary>
