@@ -16,7 +16,7 @@ public class LevelTests
 
     /// <summary>
     /// Starts a player whose level to play is `level`, with that level's file (rows of bubble
-    /// codes, the top one first), and enters it as the shop's Play does.
+    /// codes, the top one first), and enters it through the map and the shop.
     /// </summary>
     static void Play(int level, int shots, string rows, string goal = "<goal type=\"None\" param=\"\" />",
         string boosts = "", string stars = "1 2 3", string tick = null)
