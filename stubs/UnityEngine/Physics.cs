@@ -49,11 +49,12 @@ namespace UnityEngine
     /// <summary>Unity's 2D box collider: the scripts only hold one; the 3D physics here ignores it.</summary>
     public class BoxCollider2D : Behaviour { }
 
-    /// <summary>Marks an object as a body for trigger messages; no dynamics are simulated.</summary>
+    /// <summary>Marks an object as a body for trigger messages; the only dynamics is plain gravity.</summary>
     public class Rigidbody : Component
     {
         public bool useGravity = true;
         public bool isKinematic;
+        internal Vector3 velocity;
     }
 
     public struct Ray
@@ -104,6 +105,14 @@ namespace UnityEngine
         /// begin to overlap, when at least one of them has a Rigidbody.</summary>
         internal static void Step()
         {
+            // Gravity (Unity's default, 9.81 down) moves the bodies that fall: useGravity and not kinematic.
+            foreach (GameObject go in Engine.AllObjects)
+            {
+                Rigidbody rb = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
+                if (Object.IsNull(rb) || !rb.useGravity || rb.isKinematic) continue;
+                rb.velocity += new Vector3(0, -9.81f, 0) * Time.fixedDeltaTime;
+                go.transform.position += rb.velocity * Time.fixedDeltaTime;
+            }
             var live = new List<Shape>();
             foreach (Collider c in Engine.colliders.ToArray())
                 if (c.InPhysics && (c is SphereCollider || c is BoxCollider)) live.Add(new Shape(c));
