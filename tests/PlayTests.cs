@@ -113,4 +113,130 @@ public class PlayTests
         Assert.Contains("lbl_goal: Bounce every shot off a wall", shown);
         Assert.DoesNotContain("lbl_goal", later);
     }
+
+    [Fact]
+    public void HeldTouchDrawsTheLineOffTheWallsAndTheReleasedBubbleBouncesAndSticks()
+    {
+        // Level 4 (blue bubbles in hand), with the wheel's long aim line bought.
+        TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 4));
+        TestGame.Run("wait 3", "click Wheel", "click btnBuy");
+        Hold(720, 420);
+        List<Vector3> dots = AimDots();
+        float wall = GameScreenConsts.WidthGameFieldPhysic / 2;
+        int right = dots.FindIndex(d => Mathf.Abs(d.x - wall) < 0.01f);
+        int left = dots.FindIndex(d => Mathf.Abs(d.x + wall) < 0.01f);
+
+        Assert.Equal(38, dots.Count);
+        Assert.True(right > 0 && left > right, "the line meets the right wall, then the left one");
+        Assert.True(dots[right + 1].x < dots[right].x && dots[left + 1].x > dots[left].x);
+        Assert.Equal("waypoint_blue", Find<AimingController>().transform.GetChild(0).GetComponent<UISprite>().spriteName);
+
+        Release(720, 420);
+        TestGame.Run("wait 3");
+        // Thrown to the right, it came back off the wall and stuck under the left of the field.
+        Assert.Equal(". 5 . . . . . . . . .", Field()[3]);
+        Assert.Empty(AimDots());
+        Assert.Equal(19, Find<BirdController>().getCountAvailableBubble());
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ShotThatMeetsNoBubbleSticksToTheRoof()
+    {
+        TestGame.Start();
+        TestGame.Run("wait 3", PopReds, "wait 2", "touch 384 950", "wait 2");
+
+        Assert.Equal("1 1 1 1 . 2 . 0 0 0 0", Field()[0]);
+    }
+
+    [Fact]
+    public void MatchedColourPopsAndWhatNoLongerHangsFallsForScore()
+    {
+        TestGame.Start();
+        TestGame.Run("wait 3", PopReds);
+        string pops = TestGame.Run("wait 0.7", "show");
+        List<string> afterPops = Field();
+        TestGame.Run("wait 2", RedToTheLeft, "wait 2", "click btnSwap", YellowAtTheYellows);
+        string drops = TestGame.Run("wait 2", "show");
+        TestGame.Run("wait 1");
+
+        // Seven reds popped, 10 each, each shown over its bubble.
+        Assert.Contains("SimpleScore(Clone): 10", pops);
+        Assert.Equal(new[] { "1 1 1 1 . . . 0 0 0 0", "2 22 1 . . . . 0 17 0 ." }, afterPops);
+        // The yellows (with the yellow baby's prison) popped; the two reds under them fell.
+        Assert.Equal(new[] { ". . . . . . . 0 0 0 0", ". . . . . . . 0 17 0 ." }, Field());
+        Assert.Contains("header: Drop Bonus!\n  score: 600", drops);
+        // Seven pops for 10 each, twice; two drops for 300 each and 10 each at the bottom; a freed baby.
+        Assert.Equal(70 + 70 + 2 * (300 + 10) + 500, ScoreController.runtime.getScore());
+        Assert.Equal(0.33f + 960f / 1700f * 0.33f, Find<ScoreBar>().score_progress.fillAmount, 3);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void ThirdPoppingShotInARowGivesThePopBonus()
+    {
+        // Level 2: green and orange; the lemur holds orange for three shots, each under an orange pair.
+        TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 2));
+        TestGame.Run("wait 3", "touch 348 740", "wait 2", "touch 158 740", "wait 2", "touch 538 740");
+        string third = TestGame.Run("wait 1", "show");
+        TestGame.Run("wait 1");
+
+        Assert.Contains("header: Pop Bonus!\n  score: 150", third);
+        // 7 pops and a baby, 3 pops, 7 pops, the bonus and a baby.
+        Assert.Equal(570 + 30 + 70 + 150 + 500, ScoreController.runtime.getScore());
+    }
+
+    [Fact]
+    public void FreedBabyFallsLandsOnTheFloorAndCheersAtTheNextRelease()
+    {
+        TestGame.Start();
+        TestGame.Run("wait 3", PopReds, "wait 2", RedToTheLeft, "wait 2", "click btnSwap", YellowAtTheYellows, "wait 0.7");
+        Baby baby = FindAll<Baby>().Single();
+        float freedAt = baby.transform.position.y;
+        TestGame.Run("wait 2");
+        Transform floor = Find<BabiesController>().transform;
+
+        Assert.True(freedAt > floor.position.y + 5);
+        Assert.Same(floor, baby.transform.parent);
+        Assert.InRange(baby.transform.position.y, floor.position.y - 0.5f, floor.position.y + 0.5f);
+        Assert.True(baby.go_stroll.activeSelf && baby.isMoving);
+
+        // The cyan baby is freed (the last one: the level is won): the one on the floor cheers.
+        TestGame.Run("touch 514 790", "wait 1");
+        Assert.True(baby.go_joy.activeSelf);
+        Assert.Equal(2, FindAll<Baby>().Count);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void QueueTakesColoursOnTheFieldSwapsAndOffersExtraShotsWhenLow()
+    {
+        TestGame.Start();
+        BirdController bird = Find<BirdController>();
+        TestGame.Run("wait 3", PopReds, "wait 2", RedToTheLeft, "wait 2");
+        string before = TestGame.Run("show");
+        string swapped = TestGame.Run("click btnSwap", "show");
+        TestGame.Run(YellowAtTheYellows, "wait 2");
+        // Only cyan is left on the field: every bubble in the queue is cyan.
+        string cyanOnly = TestGame.Run("show");
+
+        Assert.Contains("next: lemur 2, bird 1, box 1", before);
+        Assert.Contains("next: lemur 1, bird 2, box 1", swapped);
+        Assert.Contains("next: lemur 0, bird 0, box 0", cyanOnly);
+
+        // Two shots to the empty left of the roof: ten left.
+        TestGame.Run("touch 170 900", "wait 2");
+        Assert.Equal(Color.green, bird.labelAvailableBubbles.color);
+        Assert.False(bird.extraBubbleButtonGO.activeSelf);
+        TestGame.Run("touch 170 900", "wait 2");
+        Assert.Equal("10", bird.labelAvailableBubbles.text);
+        Assert.Equal(Color.red, bird.labelAvailableBubbles.color);
+        Assert.True(bird.extraBubbleButtonGO.activeSelf);
+
+        TestGame.Run("click btnExtra");
+        Assert.Equal(12, GlobalDataKeeper.runtime.gems);
+        Assert.Equal(18, bird.getCountAvailableBubble());
+        Assert.False(bird.extraBubbleButtonGO.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
 }
