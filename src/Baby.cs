@@ -37,6 +37,8 @@ public class Baby : MonoBehaviour
         go_joy.SetActive(false);
         go_loss.SetActive(false);
         go_flight.SetActive(true);
+        rigidbody.isKinematic = false;
+        collider.enabled = true;
 
         isMoving = false;
 
@@ -137,15 +139,15 @@ public class Baby : MonoBehaviour
     }
 
     /// <summary>
-    /// Landing: physics parts are removed so the creature stays put and is reparented to the
-    /// floor's BabiesController.
+    /// Landing: physics parts are switched off (init switches them on again) so the creature stays
+    /// put and is reparented to the floor's BabiesController.
     /// </summary>
     void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.layer == LayerMask.NameToLayer("Floor"))
         {
-            Destroy(rigidbody);
-            Destroy(collider);
+            rigidbody.isKinematic = true;
+            collider.enabled = false;
 
             transform.parent = other.transform;
             gameObject.layer = LayerMask.NameToLayer("Default");

@@ -38,7 +38,7 @@ public class BabyPool : MonoBehaviour
         // parent's scale.
         Vector3 scale = go_score.transform.localScale;
 
-        go_score.transform.parent = transform;
+        go_score.transform.parent = GameObjectStorages.runtime.FallingBabyParent;
         go_score.transform.localPosition = Vector3.zero;
 
         go_score.transform.localScale = scale;

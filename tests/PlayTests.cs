@@ -198,7 +198,7 @@ public class PlayTests
 
         Assert.True(freedAt > floor.position.y + 5);
         Assert.Same(floor, baby.transform.parent);
-        Assert.InRange(baby.transform.position.y, floor.position.y - 0.5f, floor.position.y + 0.5f);
+        Assert.Equal(floor.position.y, baby.transform.position.y, 3);
         Assert.True(baby.go_stroll.activeSelf && baby.isMoving);
 
         // The cyan baby is freed (the last one: the level is won): the one on the floor cheers.
@@ -237,6 +237,27 @@ public class PlayTests
         Assert.Equal(12, GlobalDataKeeper.runtime.gems);
         Assert.Equal(18, bird.getCountAvailableBubble());
         Assert.False(bird.extraBubbleButtonGO.activeSelf);
+        Assert.Empty(Engine.exceptions);
+    }
+
+    [Fact]
+    public void BabyFreedAgainAfterAnUndoFallsAgain()
+    {
+        // Level 2: the first shot frees a baby; the wheel's undo puts it back in its prison.
+        TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 2));
+        TestGame.Run("wait 3", "touch 348 740", "wait 3");
+        Vector3 size = FindAll<Baby>().Single().transform.lossyScale;
+        TestGame.Run("drag Wheel -40 -40", "wait 1", "click Wheel", "click btnBuy", "wait 1");
+        Assert.Empty(FindAll<Baby>());
+
+        TestGame.Run("touch 348 740", "wait 0.7");
+        Baby baby = FindAll<Baby>().Single();
+        Transform floor = Find<BabiesController>().transform;
+        Assert.True(baby.go_flight.activeSelf && baby.transform.position.y > floor.position.y + 5);
+        Assert.Equal(size, baby.transform.lossyScale);
+        TestGame.Run("wait 2");
+        Assert.Same(floor, baby.transform.parent);
+        Assert.True(baby.go_stroll.activeSelf);
         Assert.Empty(Engine.exceptions);
     }
 }

@@ -105,10 +105,12 @@ namespace UnityEngine
         /// begin to overlap, when at least one of them has a Rigidbody.</summary>
         internal static void Step()
         {
-            // Gravity (Unity's default, 9.81 down) moves the bodies that fall: useGravity and not kinematic.
+            // Gravity (Unity's default, 9.81 down) moves the bodies that fall: useGravity and not kinematic;
+            // a kinematic body is at rest.
             foreach (GameObject go in Engine.AllObjects)
             {
                 Rigidbody rb = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
+                if (!Object.IsNull(rb) && rb.isKinematic) rb.velocity = Vector3.zero;
                 if (Object.IsNull(rb) || !rb.useGravity || rb.isKinematic) continue;
                 rb.velocity += new Vector3(0, -9.81f, 0) * Time.fixedDeltaTime;
                 go.transform.position += rb.velocity * Time.fixedDeltaTime;
