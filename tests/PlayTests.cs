@@ -260,4 +260,21 @@ public class PlayTests
         Assert.True(baby.go_stroll.activeSelf);
         Assert.Empty(Engine.exceptions);
     }
+
+    [Fact]
+    public void ExtraShotsWithoutTheGemsOpenTheOutOfGemsOffer()
+    {
+        TestGame.Start(() => { PlayerPrefs.SetInt("firstGemsBonus", 0); PlayerPrefs.SetInt("gems", 7); });
+        TestGame.Run("wait 3", PopReds, "wait 2");
+        for (int i = 0; i < 4; i++)
+        {
+            TestGame.Run("touch 170 700", "wait 2");
+        }
+        string offer = TestGame.Run("click btnExtra");
+
+        Assert.Contains("windows: WinOutOf", offer);
+        Assert.Equal(7, GlobalDataKeeper.runtime.gems);
+        Assert.Equal(10, Find<BirdController>().getCountAvailableBubble());
+        Assert.Empty(Engine.exceptions);
+    }
 }
