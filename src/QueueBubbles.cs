@@ -69,7 +69,7 @@ public class QueueBubbles :IUndo
             for (int i = _queue.Count - 1; i >= state.Count;--i)
             {
                 Bubble old = _queue[i];
-                old.simpleDestroy(0);
+                old.simpleDestroy(0, false, false, true);
                 _queue.RemoveAt(i);
             }
         }

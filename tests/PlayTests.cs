@@ -277,4 +277,27 @@ public class PlayTests
         Assert.Equal(10, Find<BirdController>().getCountAvailableBubble());
         Assert.Empty(Engine.exceptions);
     }
+
+    [Fact]
+    public void UndoAfterExtraShotsDropsTheQueuedBubbleWithoutAPop()
+    {
+        // Level 4 down to 2 shots under the steel; the last shot, 8 extra shots (the queue grows
+        // again), then the wheel's undo.
+        TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 4));
+        TestGame.Run("wait 3");
+        float[] xs = { 300, 470, 384, 330, 440, 360, 410 };
+        for (int k = 0; k < 18; k++)
+        {
+            TestGame.Run("touch " + xs[k % xs.Length] + " 700", "wait 2.5");
+        }
+        int score = ScoreController.runtime.getScore();
+        TestGame.Run("touch 384 700", "wait 2.5", "click btnExtra", "drag Wheel -40 -40", "wait 1", "click Wheel");
+        string undone = TestGame.Run("click btnBuy", "show");
+
+        Assert.Contains("shots 9->2", undone);
+        Assert.Contains("next: lemur 2, bird 2", undone);
+        Assert.DoesNotContain("SimpleScore(Clone)", undone);
+        Assert.Equal(score, ScoreController.runtime.getScore());
+        Assert.Empty(Engine.exceptions);
+    }
 }
