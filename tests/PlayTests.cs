@@ -104,12 +104,16 @@ public class PlayTests
     }
 
     [Fact]
-    public void GoalReminderSlidesInAfterReadyAndHidesAgain()
+    public void GoalReminderSlidesInAfterReadyAndTheWheelTurnsOn()
     {
         TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 4));
+        Collider wheel = Find<Wheel>().GetComponent<Collider>();
+        Assert.False(wheel.enabled);
         string shown = TestGame.Run("wait 2.5", "show");
         string later = TestGame.Run("wait 5", "show");
 
+        // The wheel takes taps from Go on.
+        Assert.True(wheel.enabled);
         Assert.Contains("lbl_goal: Bounce every shot off a wall", shown);
         Assert.DoesNotContain("lbl_goal", later);
     }
