@@ -124,6 +124,9 @@ public class PlayTests
         // Level 4 (blue bubbles in hand), with the wheel's long aim line bought.
         TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 4));
         TestGame.Run("wait 3", "click Wheel", "click btnBuy");
+        // Straight up, the line ends at the steel of row 2.
+        Hold(384, 900);
+        Assert.InRange(AimDots().Count, 2, 37);
         Hold(720, 420);
         List<Vector3> dots = AimDots();
         float wall = GameScreenConsts.WidthGameFieldPhysic / 2;
