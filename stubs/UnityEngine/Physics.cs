@@ -1,5 +1,6 @@
 // Stand-in for Unity 4's engine API: plain trigger physics (sphere and box colliders overlap-tested each
-// fixed step, OnTriggerEnter when one side has a Rigidbody), raycasts, layers.
+// fixed step, OnTriggerEnter when one side has a Rigidbody; gravity moves bodies that are not kinematic),
+// raycasts, layers.
 using System;
 using System.Collections.Generic;
 
