@@ -256,7 +256,7 @@ public class QueueBubbles :IUndo
             int countLose = _birdController.getCountAvailableBubble();
             while (countLose < _queue.Count)
             {
-                _queue[countLose].simpleDestroy(0);
+                _queue[countLose].simpleDestroy(0, false, false, true);
                 _queue.RemoveAt(countLose);
             }
         }

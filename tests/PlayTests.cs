@@ -307,4 +307,24 @@ public class PlayTests
         Assert.Equal(score, ScoreController.runtime.getScore());
         Assert.Empty(Engine.exceptions);
     }
+
+    [Fact]
+    public void BatsTakingTheLastShotsDropQueuedBubblesWithoutScore()
+    {
+        // Level 7 with 5 shots: the shot at the bats leaves 1, so two queued bubbles go.
+        TestGame.Start(() =>
+        {
+            PlayerPrefs.SetInt("levelToPlay", 7);
+            string level = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources/Levels/Level_7.xml"));
+            System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/LevelsXml");
+            System.IO.File.WriteAllText(Application.persistentDataPath + "/LevelsXml/Level_7.xml", level.Replace("<bubblesCount>25", "<bubblesCount>5"));
+        });
+        TestGame.Run("wait 1");
+        GlobalDataKeeper.runtime.selectedLevel = GlobalDataKeeper.runtime.levels[6];
+        GlobalDataKeeper.runtime.loadLevel("game");
+        TestGame.Run("wait 5", "touch 420 753", "wait 3");
+
+        Assert.Equal(1, Find<BirdController>().getCountAvailableBubble());
+        Assert.Equal(20, ScoreController.runtime.getScore());
+    }
 }
