@@ -60,6 +60,10 @@ public static class Prefabs
     {
         GameObject go = Obj("Bubble", null);
         go.layer = Layer("Bubble");
+        // The scale the code gives a bubble that joins the grid (addMovingBubble: Vector2.one). A sphere
+        // scales by its object's largest axis: a z of 1 under the grid's (0.44, 0.44, 1) made the
+        // grid's spheres 1/0.44 times too large, so shots touched deeper bubbles first.
+        go.transform.localScale = Vector2.one;
         Bubble bubble = go.AddComponent<Bubble>();
         bubble.sprite = Sprite("sprite", go.transform, "", Vector3.zero, GameScreenConsts.DiameterBubble, GameScreenConsts.DiameterBubble);
         bubble.label = Label("label", go.transform, "", new Vector3(0, 0, -1));

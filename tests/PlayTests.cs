@@ -140,8 +140,8 @@ public class PlayTests
 
         Release(720, 420);
         TestGame.Run("wait 3");
-        // Thrown to the right, it came back off the wall and stuck under the left of the field.
-        Assert.Equal(". 5 . . . . . . . . .", Field()[3]);
+        // Thrown to the right, it bounced off the walls and stuck under the steel of row 2.
+        Assert.Equal(". . . . 5 . . . . . .", Field()[3]);
         Assert.Empty(AimDots());
         Assert.Equal(19, Find<BirdController>().getCountAvailableBubble());
         Assert.Empty(Engine.exceptions);
@@ -302,7 +302,7 @@ public class PlayTests
         string undone = TestGame.Run("click btnBuy", "show");
 
         Assert.Contains("shots 9->2", undone);
-        Assert.Contains("next: lemur 2, bird 2", undone);
+        Assert.Contains("next: lemur 5, bird 5", undone);
         Assert.DoesNotContain("SimpleScore(Clone)", undone);
         Assert.Equal(score, ScoreController.runtime.getScore());
         Assert.Empty(Engine.exceptions);
