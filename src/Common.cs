@@ -47,12 +47,7 @@ public static class Common
         }
 
         TextAsset shipped = Resources.Load(ShippedLevelsPath + levelNumber) as TextAsset;
-        if (shipped == null)
-        {
-            Debug.LogError("Level " + levelNumber + " not found");
-            return null;
-        }
-        return parseLevel(shipped.text);
+        return shipped == null ? null : parseLevel(shipped.text);
     }
 
     public static int levelToIsland(int level)
@@ -68,56 +63,42 @@ public static class Common
         return (island - 1) * OverallConsts.CountLevelsInPack + 1;
     }
 
-    /// <summary>
-    /// Null (no file can exist) while there is no GlobalDataKeeper or no updates folder.
-    /// </summary>
     private static string getUpdatedLevelPath(int levelNumber)
     {
-        if (GlobalDataKeeper.runtime == null || string.IsNullOrEmpty(GlobalDataKeeper.runtime.updatesDirectory))
-        {
-            return null;
-        }
         return Path.Combine(GlobalDataKeeper.runtime.updatesDirectory, "Level_" + levelNumber + ".xml");
     }
 
     /// <summary>
-    /// Format: &lt;level&gt; with &lt;width&gt;, &lt;height&gt;, &lt;bubblesCount&gt;,
+    /// Format: &lt;level&gt; with &lt;width&gt;, &lt;height&gt; (optional: the row count), &lt;bubblesCount&gt;,
     /// &lt;bubblesField&gt; of &lt;row&gt;s (codes split by spaces, top row first, -1 empty),
     /// &lt;stars&gt; of three &lt;star nedeedPoints gainedBananas/&gt;,
     /// &lt;goal type param&gt;text&lt;/goal&gt;, and &lt;boosts&gt; / &lt;levelShopBoosts&gt; of
-    /// &lt;boost currency price&gt;B_NAME&lt;/boost&gt; (currency and price optional).
+    /// &lt;boost currency price&gt;B_NAME&lt;/boost&gt; (currency and price optional, both or neither).
     /// Rows are padded with -1 to width and the field with empty rows to height.
     /// </summary>
     private static XMLLevelInfo parseLevel(string xml)
     {
         XmlDocument doc = new XmlDocument();
-        doc.XmlResolver = null;
         doc.LoadXml(xml);
         XmlElement root = doc.DocumentElement;
 
         XMLLevelInfo info = new XMLLevelInfo();
 
         List<List<int>> rows = new List<List<int>>();
-        int longestRow = 0;
         foreach (XmlNode rowNode in root.SelectNodes("bubblesField/row"))
         {
             List<int> row = new List<int>();
-            foreach (string cell in rowNode.InnerText.Split(new char[] { ' ', '\t', '\r', '\n', ',' }, StringSplitOptions.RemoveEmptyEntries))
+            foreach (string cell in rowNode.InnerText.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
             {
                 row.Add(int.Parse(cell, CultureInfo.InvariantCulture));
             }
-            longestRow = Mathf.Max(longestRow, row.Count);
             rows.Add(row);
         }
 
-        info.width = readInt(root, "width", longestRow);
-        info.height = readInt(root, "height", rows.Count);
-        info.bubblesCount = readInt(root, "bubblesCount", 0);
+        info.width = readInt(root, "width");
+        info.height = root.SelectSingleNode("height") == null ? rows.Count : readInt(root, "height");
+        info.bubblesCount = readInt(root, "bubblesCount");
 
-        if (longestRow > info.width || rows.Count > info.height)
-        {
-            Debug.LogError("Level field larger than its width/height; the rest is cut off");
-        }
         for (int i = 0; i < info.height; i++)
         {
             List<int> row = new List<int>();
@@ -131,28 +112,16 @@ public static class Common
         foreach (XmlNode starNode in root.SelectNodes("stars/star"))
         {
             XMLStarInfo star = new XMLStarInfo();
-            star.nedeedPoints = readIntAttribute(starNode, "nedeedPoints", 0);
-            star.gainedBananas = readIntAttribute(starNode, "gainedBananas", 0);
+            star.nedeedPoints = readIntAttribute(starNode, "nedeedPoints");
+            star.gainedBananas = readIntAttribute(starNode, "gainedBananas");
             info.stars.Add(star);
-        }
-        if (info.stars.Count != 3)
-        {
-            Debug.LogError("Level has " + info.stars.Count + " stars instead of 3");
         }
 
         XmlNode goalNode = root.SelectSingleNode("goal");
         if (goalNode != null)
         {
-            string type = readAttribute(goalNode, "type", "None");
-            if (Enum.IsDefined(typeof(GoalInfo.GoalType), type))
-            {
-                info.goal.type = (GoalInfo.GoalType)Enum.Parse(typeof(GoalInfo.GoalType), type);
-            }
-            else
-            {
-                Debug.LogError("Unknown goal type: " + type);
-            }
-            info.goal.param = readAttribute(goalNode, "param", string.Empty);
+            info.goal.type = (GoalInfo.GoalType)Enum.Parse(typeof(GoalInfo.GoalType), readAttribute(goalNode, "type"));
+            info.goal.param = readAttribute(goalNode, "param");
             info.goal.text = goalNode.InnerText.Trim();
         }
 
@@ -163,7 +132,7 @@ public static class Common
     }
 
     /// <summary>
-    /// Unknown names are logged and left out. Without currency/price the factory's defaults hold.
+    /// Without currency/price the factory's defaults hold.
     /// </summary>
     private static List<Boost> readBoosts(XmlElement root, string listName)
     {
@@ -171,56 +140,28 @@ public static class Common
         foreach (XmlNode node in root.SelectNodes(listName + "/boost"))
         {
             string name = node.InnerText.Trim();
-            Boost boost = BoostFactory.createBoost(name);
-            if (boost == null)
-            {
-                Debug.LogError("Unknown boost in level: " + name);
-                continue;
-            }
-
-            string currencyName = readAttribute(node, "currency", null);
-            string priceText = readAttribute(node, "price", null);
-            if (currencyName != null || priceText != null)
-            {
-                BoostInfo.CurrencyType currency = boost.getCurrency();
-                if (currencyName != null)
-                {
-                    if (Enum.IsDefined(typeof(BoostInfo.CurrencyType), currencyName))
-                    {
-                        currency = (BoostInfo.CurrencyType)Enum.Parse(typeof(BoostInfo.CurrencyType), currencyName);
-                    }
-                    else
-                    {
-                        Debug.LogError("Unknown currency of boost " + name + ": " + currencyName);
-                    }
-                }
-                int price = priceText != null ? int.Parse(priceText, CultureInfo.InvariantCulture) : boost.getPrice();
-                boost = BoostFactory.createBoost(name, currency, price);
-            }
-            boosts.Add(boost);
+            string currencyName = readAttribute(node, "currency");
+            boosts.Add(currencyName == null ? BoostFactory.createBoost(name)
+                : BoostFactory.createBoost(name, (BoostInfo.CurrencyType)Enum.Parse(typeof(BoostInfo.CurrencyType), currencyName), readIntAttribute(node, "price")));
         }
         return boosts;
     }
 
-    private static int readInt(XmlElement root, string name, int defaultValue)
+    private static int readInt(XmlElement root, string name)
     {
-        XmlNode node = root.SelectSingleNode(name);
-        if (node == null)
-        {
-            return defaultValue;
-        }
-        return int.Parse(node.InnerText.Trim(), CultureInfo.InvariantCulture);
+        return int.Parse(root.SelectSingleNode(name).InnerText.Trim(), CultureInfo.InvariantCulture);
     }
 
-    private static int readIntAttribute(XmlNode node, string name, int defaultValue)
+    /// <summary>0 when the attribute is missing.</summary>
+    private static int readIntAttribute(XmlNode node, string name)
     {
-        string text = readAttribute(node, name, null);
-        return text == null ? defaultValue : int.Parse(text, CultureInfo.InvariantCulture);
+        string text = readAttribute(node, name);
+        return text == null ? 0 : int.Parse(text, CultureInfo.InvariantCulture);
     }
 
-    private static string readAttribute(XmlNode node, string name, string defaultValue)
+    private static string readAttribute(XmlNode node, string name)
     {
         XmlAttribute attribute = node.Attributes[name];
-        return attribute == null ? defaultValue : attribute.Value.Trim();
+        return attribute == null ? null : attribute.Value.Trim();
     }
 }

@@ -17,8 +17,7 @@ public class GameDataParser
     }
 
     /// <summary>
-    /// A missing or unreadable resource is logged and gives an empty factory; an item that cannot
-    /// be read is logged and left out.
+    /// A missing resource gives an empty factory.
     /// </summary>
     public ItemsFactory Parse(string resourcePath)
     {
@@ -27,48 +26,14 @@ public class GameDataParser
         TextAsset data = Resources.Load(resourcePath) as TextAsset;
         if (data == null)
         {
-            Debug.LogError("Game data not found: " + resourcePath);
             return factory;
         }
 
         XmlDocument doc = new XmlDocument();
-        doc.XmlResolver = null;
-        try
+        doc.LoadXml(data.text);
+        foreach (XmlNode node in doc.DocumentElement.SelectNodes("*"))
         {
-            doc.LoadXml(data.text);
-        }
-        catch (XmlException e)
-        {
-            Debug.LogError("Game data " + resourcePath + " not valid: " + e.Message);
-            return factory;
-        }
-
-        foreach (XmlNode node in doc.DocumentElement.ChildNodes)
-        {
-            if (node.NodeType != XmlNodeType.Element)
-            {
-                continue;
-            }
-
-            ItemParser parser;
-            if (!_parsers.TryGetValue(node.Name, out parser))
-            {
-                Debug.LogError("Game data: no parser for " + node.Name);
-                continue;
-            }
-
-            XmlAttribute id = node.Attributes["id"];
-            if (id == null)
-            {
-                Debug.LogError("Game data: " + node.Name + " without id");
-                continue;
-            }
-
-            ItemCreator creator = parser.Parse(node);
-            if (creator != null)
-            {
-                factory.AddCreator(id.Value.Trim(), creator);
-            }
+            factory.AddCreator(node.Attributes["id"].Value.Trim(), _parsers[node.Name].Parse(node));
         }
 
         return factory;

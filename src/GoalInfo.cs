@@ -18,17 +18,11 @@ public class GoalInfo
 
     public GoalType type = GoalType.None;
 
-    private string _param = string.Empty;
-
     /// <summary>
     /// rowPop: shots in a row that pop something. dontPopColor / popAllColor: a bubble code, or
-    /// "N*" for the codes N0 to N7. Never null (GoalsController compares it with string.Empty).
+    /// "N*" for the codes N0 to N7.
     /// </summary>
-    public string param
-    {
-        get { return _param; }
-        set { _param = value ?? string.Empty; }
-    }
+    public string param = string.Empty;
 
     public string text = string.Empty;
 

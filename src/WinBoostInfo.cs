@@ -6,7 +6,7 @@ using UnityEngine;
 /// Boost help, one boost a page: from the shop the level's shop boosts, otherwise (the settings'
 /// help) every boost that has a description.
 /// </summary>
-public class WinBoostInfo : BaseWindow
+public class WinBoostInfo : ClosableWindow
 {
     public UILabel lbl_name;
     public UILabel lbl_description;
@@ -58,19 +58,5 @@ public class WinBoostInfo : BaseWindow
             return;
         _index = (_index + _boosts.Count - 1) % _boosts.Count;
         showBoost();
-    }
-
-    void btnCloseClick(BaseButton btn)
-    {
-        MenuController.runtime.openedWindows.Pop();
-        Destroy(gameObject);
-    }
-
-    void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.Escape) && MenuController.runtime.openedWindows.Peek() == transform)
-        {
-            btnCloseClick(null);
-        }
     }
 }

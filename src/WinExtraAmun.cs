@@ -6,7 +6,7 @@ using com.daltarix.madagascar.flurry;
 /// The offer after running out of shots: buy 8 more for gems (the price of the in-game extra-shots
 /// button) and play on, or close and see the result (winWin, already set up as a loss).
 /// </summary>
-public class WinExtraAmun : BaseWindow
+public class WinExtraAmun : ClosableWindow
 {
     public UILabel lbl_count;
     public UILabel lbl_price;
@@ -44,8 +44,7 @@ public class WinExtraAmun : BaseWindow
         }
         Singleton<FlurryHandler>.Instance.BuyMoreBubble();
         Singleton<CommonController>.Instance.debitCurrencyAmountForBoost(_boost);
-        MenuController.runtime.openedWindows.Pop();
-        Destroy(gameObject);
+        close();
 
         // The end of the level switched the pause off; the shot counter puts the buttons back.
         pauseButton.setActive(true);
@@ -54,18 +53,9 @@ public class WinExtraAmun : BaseWindow
             _onDone();
     }
 
-    void btnCloseClick(BaseButton btn)
+    protected override void btnCloseClick(BaseButton btn)
     {
-        MenuController.runtime.openedWindows.Pop();
-        Destroy(gameObject);
+        close();
         MenuController.runtime.OpenWindow(MenuController.Window.winWin, false, true);
-    }
-
-    void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.Escape) && MenuController.runtime.openedWindows.Peek() == transform)
-        {
-            btnCloseClick(null);
-        }
     }
 }

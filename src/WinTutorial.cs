@@ -4,7 +4,7 @@ using UnityEngine;
 /// The shop's tutorial on the levels LastTutorial names: one child object per step, shown from
 /// LastTutorial.curStep (the shop sets it to 0); "next" moves on and the last step closes it.
 /// </summary>
-public class WinTutorial : BaseWindow
+public class WinTutorial : ClosableWindow
 {
     public GameObject[] steps;
 
@@ -29,19 +29,5 @@ public class WinTutorial : BaseWindow
             btnCloseClick(btn);
         else
             showStep();
-    }
-
-    void btnCloseClick(BaseButton btn)
-    {
-        MenuController.runtime.openedWindows.Pop();
-        Destroy(gameObject);
-    }
-
-    void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.Escape) && MenuController.runtime.openedWindows.Peek() == transform)
-        {
-            btnCloseClick(null);
-        }
     }
 }
