@@ -33,15 +33,10 @@ public class FacebookHandler : Singleton<FacebookHandler>
     {
         if (!FB.IsLoggedIn)
         {
-            if (onDone != null)
-                onDone();
+            onDone();
             return;
         }
-        WaiterFunctionsExec waiter = new WaiterFunctionsExec(() =>
-        {
-            if (onDone != null)
-                onDone();
-        }, 2);
+        WaiterFunctionsExec waiter = new WaiterFunctionsExec(onDone, 2);
         waiter.addFunction("me");
         waiter.addFunction("friends");
         downloadMe(() => waiter.deleteFunction("me"));
@@ -78,15 +73,9 @@ public class FacebookHandler : Singleton<FacebookHandler>
                 return;
             }
             List<UserInformation> friends = new List<UserInformation>();
-            Dictionary<string, object> json = result.Text.dictionaryFromJson();
-            if (json != null && json.ContainsKey("data") && json["data"] is List<object>)
+            foreach (object data in (List<object>)result.Text.dictionaryFromJson()["data"])
             {
-                foreach (object data in (List<object>)json["data"])
-                {
-                    UserInformation friend = toUser(data as Dictionary<string, object>);
-                    if (friend != null)
-                        friends.Add(friend);
-                }
+                friends.Add(toUser((Dictionary<string, object>)data));
             }
             AvatarsStorage.Instance.friends = friends;
             if (friends.Count == 0)
@@ -133,11 +122,9 @@ public class FacebookHandler : Singleton<FacebookHandler>
 
     private UserInformation toUser(Dictionary<string, object> json)
     {
-        if (json == null || !json.ContainsKey("id"))
-            return null;
         UserInformation user = new UserInformation();
         user.id = json["id"].ToString();
-        user.name = json.ContainsKey("name") && json["name"] != null ? json["name"].ToString() : string.Empty;
+        user.name = json["name"].ToString();
         return user;
     }
 

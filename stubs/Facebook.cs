@@ -15,11 +15,8 @@ public static class FB
     public const string LocalPlayerId = "local_player";
     public const string LocalPlayerName = "Player";
 
-    // Every Graph request, as "GET me/friends" or "POST local_player/scores".
-    public static List<string> requests = new List<string>();
     // The Graph side's app scores, by user id (what "{id}/scores" posts and reads).
-    public static Dictionary<string, int> scores = new Dictionary<string, int>();
-    public static bool IsInitialized;
+    static Dictionary<string, int> scores = new Dictionary<string, int>();
 
     // The login is kept in the data folder, like the SDK's stored access token, so it lasts across
     // runs of the same data folder and a new folder starts logged out.
@@ -32,12 +29,8 @@ public static class FB
 
     public static void Init(Action onInitComplete)
     {
-        IsInitialized = true;
         Debug.Log("[Facebook] init, logged in: " + IsLoggedIn);
-        if (onInitComplete != null)
-        {
-            onInitComplete();
-        }
+        onInitComplete();
     }
 
     public static void Login(string scope, FacebookDelegate callback)
@@ -63,13 +56,9 @@ public static class FB
 
     public static void API(string query, HttpMethod method, FacebookDelegate callback, Dictionary<string, string> formData = null)
     {
-        requests.Add(method + " " + query);
         FBResult result = answer(query, method, formData);
         Debug.Log("[Facebook] " + method + " " + query + " -> " + (result.Error != null ? "error: " + result.Error : result.Text));
-        if (callback != null)
-        {
-            callback(result);
-        }
+        callback(result);
     }
 
     static FBResult answer(string query, HttpMethod method, Dictionary<string, string> formData)

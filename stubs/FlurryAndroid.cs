@@ -11,13 +11,10 @@ public static class FlurryAndroid
     }
 
     public static bool sessionStarted;
-    public static string apiKey;
-    public static long continueSessionMillis;
     public static List<LoggedEvent> loggedEvents = new List<LoggedEvent>();
 
     public static void onStartSession(string key, bool enableTestAds, bool enableCrashReporting)
     {
-        apiKey = key;
         sessionStarted = true;
         Debug.Log("[Flurry] start session " + key);
     }
@@ -30,7 +27,6 @@ public static class FlurryAndroid
 
     public static void setContinueSessionMillis(long milliseconds)
     {
-        continueSessionMillis = milliseconds;
         Debug.Log("[Flurry] continue session millis " + milliseconds);
     }
 

@@ -12,7 +12,6 @@ public class PushNotificationsAndroid : MonoBehaviour
 
     // The notifications scheduled and not yet cleared.
     public static List<LocalNotification> scheduled = new List<LocalNotification>();
-    public static int clearCount;
 
     public void init()
     {
@@ -31,7 +30,6 @@ public class PushNotificationsAndroid : MonoBehaviour
     public void clearLocalNotifications()
     {
         scheduled.Clear();
-        clearCount++;
         Debug.Log("[Pushwoosh] clear local notifications");
     }
 }

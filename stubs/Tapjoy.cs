@@ -4,7 +4,6 @@ using UnityEngine;
 
 public static class Tapjoy
 {
-    public static bool isConnected;
     public static int offerWallsShown;
     // Points earned on the offer wall and not yet spent. No offer is ever completed here, so it
     // stays 0 unless a test's own call sets it.
@@ -12,7 +11,6 @@ public static class Tapjoy
 
     public static void connect(string appId, string secretKey)
     {
-        isConnected = true;
         Debug.Log("[Tapjoy] connect " + appId);
     }
 

@@ -54,12 +54,7 @@ namespace UnityEngine
 
     public static class Screen
     {
-        static int w = 768, h = 1024;
-
-        public static int width { get { return w; } }
-        public static int height { get { return h; } }
-
-        /// <summary>Set by the host (default 768 x 1024).</summary>
-        public static void SetSize(int width, int height) { w = width; h = height; }
+        public static int width { get { return 768; } }
+        public static int height { get { return 1024; } }
     }
 }

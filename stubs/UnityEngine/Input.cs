@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Input
     {
         static Vector3 pointer;
-        static bool pointerPressed, down, downBefore;
+        static bool pointerPressed, down;
         static HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 
         public static bool simulateMouseWithTouches = true;
@@ -30,7 +30,6 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            downBefore = down;
             down = pointerPressed;
             keysDown = pendingKeys;
             pendingKeys = new HashSet<KeyCode>();
@@ -39,7 +38,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             pointer = Vector3.zero;
-            pointerPressed = down = downBefore = false;
+            pointerPressed = down = false;
             pendingKeys = new HashSet<KeyCode>();
             keysDown = new HashSet<KeyCode>();
             simulateMouseWithTouches = multiTouchEnabled = true;
@@ -48,8 +47,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return pointer; } }
 
         public static bool GetMouseButton(int button) { return button == 0 && down; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && down && !downBefore; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !down && downBefore; }
 
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
     }

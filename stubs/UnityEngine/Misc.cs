@@ -42,11 +42,7 @@ namespace UnityEngine
         public GUIStyle button = new GUIStyle();
     }
 
-    public sealed class GUILayoutOption
-    {
-        internal readonly float height;
-        internal GUILayoutOption(float height) { this.height = height; }
-    }
+    public sealed class GUILayoutOption { }
 
     public static class GUI
     {
@@ -59,6 +55,6 @@ namespace UnityEngine
         /// <summary>True when the button was clicked this GUI pass: never, as nothing is drawn.</summary>
         public static bool Button(string text, params GUILayoutOption[] options) { return false; }
 
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption(height); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }
 }
