@@ -12,21 +12,17 @@ public static class WindowPrefabs
 {
     public static readonly Dictionary<MenuController.Window, GameObject> All = new Dictionary<MenuController.Window, GameObject>();
 
-    static T Window<T>(MenuController.Window kind, string background, out Transform content) where T : Component
+    /// <summary>Builds the window's root and component, lets fill add the rest, and keeps the prefab.</summary>
+    static void Window<T>(MenuController.Window kind, string background, System.Action<T, Transform> fill) where T : Component
     {
         GameObject root = Obj(kind.ToString(), null);
         root.layer = Layer("Interface");
         root.AddComponent<UIRootScale>();
         Box(root, new Vector3(768, 1024, 1));
-        content = root.transform;
-        Sprite("background", content, background, new Vector3(0, 0, 1), 600, 800);
-        return root.AddComponent<T>();
-    }
-
-    static void Done(MenuController.Window kind, Component window)
-    {
-        SetLayer(window.gameObject, Layer("Interface"));
-        All[kind] = Prefab(window.gameObject, "Host/Windows/" + kind);
+        Sprite("background", root.transform, background, new Vector3(0, 0, 1), 600, 800);
+        fill(root.AddComponent<T>(), root.transform);
+        SetLayer(root, Layer("Interface"));
+        All[kind] = Prefab(root, "Host/Windows/" + kind);
     }
 
     static BaseButton Close(Transform parent)
@@ -36,27 +32,25 @@ public static class WindowPrefabs
 
     public static void Make()
     {
-        Bank();
-        OutOf();
-        Goals();
-        Settings();
-        LevelSelect();
-        Shop();
-        Tutorial();
-        BoostInfo();
-        RateIt();
-        Bubbling();
-        Win();
-        Pause();
-        LoseMessage();
-        ExtraAmun();
+        Window<WinVCBank>(MenuController.Window.WinVCBank, "bank_bg", Bank);
+        Window<WinOutOf>(MenuController.Window.WinOutOf, "outof_bg", OutOf);
+        Window<WinGoals>(MenuController.Window.WinGoals, "goals_bg", Goals);
+        Window<WinSettings>(MenuController.Window.winSettings, "settings_bg", Settings);
+        Window<WinLevelSelect>(MenuController.Window.winLevelSelect, "levelselect_bg", LevelSelect);
+        Window<WinShop>(MenuController.Window.winShop, "shop_bg", Shop);
+        Window<WinTutorial>(MenuController.Window.WinTutorial, "tutorial_bg", Tutorial);
+        Window<WinBoostInfo>(MenuController.Window.WinBoostInfo, "boostinfo_bg", BoostInfo);
+        Window<WinRateIt>(MenuController.Window.WinRateIt, "rateit_bg", RateIt);
+        Window<WinBubbling>(MenuController.Window.WinBubbling, "bubbling", (w, c) => { });
+        Window<WinWin>(MenuController.Window.winWin, "win_bg", Win);
+        Window<WinPause>(MenuController.Window.winPause, "pause_bg", Pause);
+        Window<WinMessageLose>(MenuController.Window.WinLoseMessage, "lose_bg", LoseMessage);
+        Window<WinExtraAmun>(MenuController.Window.WinExtraAmun, "extra_bg", ExtraAmun);
     }
 
     /// <summary>Four offers; the buy buttons reach WinVCBank's buyButton_N through UIButtonMessage.</summary>
-    static void Bank()
+    static void Bank(WinVCBank w, Transform c)
     {
-        Transform c;
-        WinVCBank w = Window<WinVCBank>(MenuController.Window.WinVCBank, "bank_bg", out c);
         w.cur_price_label = Sprite("cur_price", c, "19-99", new Vector3(0, 300, -1));
         string[] fns = { "buyButton_1", "buyButton_5", "buyButton_10", "buyButton_20" };
         for (int i = 0; i < 4; i++)
@@ -72,15 +66,11 @@ public static class WindowPrefabs
             MsgButton(fns[i], c, w.gameObject, fns[i], "btn_buy", p + new Vector3(180, 0, 0));
         }
         Close(c);
-        Done(MenuController.Window.WinVCBank, w);
     }
 
     /// <summary>Out of bananas, gems or energy: one panel each, Awake shows the right one.</summary>
-    static void OutOf()
+    static void OutOf(WinOutOf w, Transform c)
     {
-        Transform c;
-        WinOutOf w = Window<WinOutOf>(MenuController.Window.WinOutOf, "outof_bg", out c);
-
         w.go_bananas = Obj("bananas", c);
         w.lbl_offer_count_bananas = Label("lbl_offer_count_bananas", w.go_bananas.transform, "", new Vector3(0, 100, -1));
         w.lbl_offer_price_bananas = Label("lbl_offer_price_bananas", w.go_bananas.transform, "", new Vector3(0, 0, -1));
@@ -102,13 +92,10 @@ public static class WindowPrefabs
         w.go_energy.SetActive(false);
 
         Close(c);
-        Done(MenuController.Window.WinOutOf, w);
     }
 
-    static void Goals()
+    static void Goals(WinGoals w, Transform c)
     {
-        Transform c;
-        WinGoals w = Window<WinGoals>(MenuController.Window.WinGoals, "goals_bg", out c);
         w.prefab_GoalsList_GoalItem = Prefabs.GoalItem;
 
         w.goalsList_GO = Obj("goalsList", c);
@@ -129,7 +116,6 @@ public static class WindowPrefabs
 
         w.btn_close_cross = Close(c).gameObject;
         w.btn_close_ok = Button("btnClose_ok", c, "btn_ok", "OK", new Vector3(0, -330, -1)).gameObject;
-        Done(MenuController.Window.WinGoals, w);
     }
 
     static List<UISprite> Keys(string name, Transform parent, float y)
@@ -143,24 +129,19 @@ public static class WindowPrefabs
     }
 
     /// <summary>The switches' sprite names hold "on"/"off" once, which WinSettings swaps.</summary>
-    static void Settings()
+    static void Settings(WinSettings w, Transform c)
     {
-        Transform c;
-        WinSettings w = Window<WinSettings>(MenuController.Window.winSettings, "settings_bg", out c);
         w.btnSound = Button("btnSound_", c, "settings_sound-on", "Sound", new Vector3(0, 200, -1));
         w.btnAlert = Button("btnAlert_", c, "settings_alert-on", "Alerts", new Vector3(0, 100, -1));
         w.btnFb = Button("btnFb_", c, "settings_facebook", "Facebook", new Vector3(0, 0, -1));
         Button("btnHelp_", c, "settings_help", "Help", new Vector3(0, -100, -1));
         Button("btnBack_", c, "btn_back", "Back", new Vector3(0, -300, -1));
         Close(c);
-        Done(MenuController.Window.winSettings, w);
     }
 
     /// <summary>The picker of one island's levels (named btnLvl_NN by WinLevelSelect).</summary>
-    static void LevelSelect()
+    static void LevelSelect(WinLevelSelect w, Transform c)
     {
-        Transform c;
-        WinLevelSelect w = Window<WinLevelSelect>(MenuController.Window.winLevelSelect, "levelselect_bg", out c);
         btnLevel[] levels = new btnLevel[OverallConsts.CountLevelsInPack];
         for (int i = 0; i < levels.Length; i++)
         {
@@ -182,14 +163,11 @@ public static class WindowPrefabs
         BaseButton zoom = Button("btnZoom_", c, "btn_zoom", null, new Vector3(300, -400, -1), 80, 80);
         zoom.gameObject.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomLeft;
         w.btn_Zoom = zoom.gameObject;
-        Done(MenuController.Window.winLevelSelect, w);
     }
 
     /// <summary>The pre-level shop; its contents sit under "root", where the energy drop goes.</summary>
-    static void Shop()
+    static void Shop(WinShop w, Transform r)
     {
-        Transform r;
-        WinShop w = Window<WinShop>(MenuController.Window.winShop, "shop_bg", out r);
         Transform c = Obj("root", r, new Vector3(0, 0, -1)).transform;
 
         w.go_Goals = Obj("goals", c, new Vector3(0, 330, 0));
@@ -224,14 +202,11 @@ public static class WindowPrefabs
         w.btnPlay = Button("btnPlay_", c, "play", "Play", new Vector3(0, -330, 0), 200, 80);
         w.prefab_energyAnim = Prefabs.EnergyAnim;
         Close(c);
-        Done(MenuController.Window.winShop, w);
     }
 
     /// <summary>The shop's tutorial: one child per step.</summary>
-    static void Tutorial()
+    static void Tutorial(WinTutorial w, Transform c)
     {
-        Transform c;
-        WinTutorial w = Window<WinTutorial>(MenuController.Window.WinTutorial, "tutorial_bg", out c);
         string[] texts =
         {
             "Pick boosts before you play.",
@@ -247,44 +222,28 @@ public static class WindowPrefabs
         }
         Button("btnNext_", c, "btn_next", "Next", new Vector3(0, -300, -1));
         Close(c);
-        Done(MenuController.Window.WinTutorial, w);
     }
 
-    static void BoostInfo()
+    static void BoostInfo(WinBoostInfo w, Transform c)
     {
-        Transform c;
-        WinBoostInfo w = Window<WinBoostInfo>(MenuController.Window.WinBoostInfo, "boostinfo_bg", out c);
         w.sprite_boost = Sprite("sprite_boost", c, "", new Vector3(0, 200, -1), 120, 120);
         w.lbl_name = Label("lbl_name", c, "", new Vector3(0, 80, -1));
         w.lbl_description = Label("lbl_description", c, "", new Vector3(0, -20, -1));
         Button("btnPrev_", c, "btn_prev", null, new Vector3(-200, -250, -1), 80, 80);
         Button("btnNext_", c, "btn_next", null, new Vector3(200, -250, -1), 80, 80);
         Close(c);
-        Done(MenuController.Window.WinBoostInfo, w);
     }
 
-    static void RateIt()
+    static void RateIt(WinRateIt w, Transform c)
     {
-        Transform c;
-        WinRateIt w = Window<WinRateIt>(MenuController.Window.WinRateIt, "rateit_bg", out c);
         Label("lbl_rate", c, "Do you like the game? Rate it!", new Vector3(0, 100, -1));
         Button("btnRateIt_", c, "btn_rate", "Rate", new Vector3(0, -150, -1));
         Close(c);
-        Done(MenuController.Window.WinRateIt, w);
-    }
-
-    static void Bubbling()
-    {
-        Transform c;
-        WinBubbling w = Window<WinBubbling>(MenuController.Window.WinBubbling, "bubbling", out c);
-        Done(MenuController.Window.WinBubbling, w);
     }
 
     /// <summary>The level result; its stars pop in with a TweenScale each.</summary>
-    static void Win()
+    static void Win(WinWin w, Transform c)
     {
-        Transform c;
-        WinWin w = Window<WinWin>(MenuController.Window.winWin, "win_bg", out c);
         w.sprite_header = Sprite("header", c, "header_won", new Vector3(0, 350, -1), 400, 80);
         w.sprite_lemur = Sprite("lemur", c, "win-lemur-head", new Vector3(0, 230, -1), 150, 150);
         UISprite[] stars = new UISprite[3];
@@ -311,40 +270,30 @@ public static class WindowPrefabs
         w.btnNext = Button("btnNext_", c, "btn_next", "Next", new Vector3(180, -320, -1)).gameObject;
         Button("btnRestart_", c, "btn_restart", "Restart", new Vector3(0, -320, -1));
         Close(c);
-        Done(MenuController.Window.winWin, w);
     }
 
-    static void Pause()
+    static void Pause(WinPause w, Transform c)
     {
-        Transform c;
-        WinPause w = Window<WinPause>(MenuController.Window.winPause, "pause_bg", out c);
         Label("lbl_pause", c, "Pause", new Vector3(0, 300, -1));
         Button("btnResume_", c, "btn_resume", "Resume", new Vector3(0, 150, -1));
         Button("btnReplay_", c, "btn_replay", "Replay", new Vector3(0, 50, -1));
         Button("btnSelect_", c, "btn_select", "Levels", new Vector3(0, -50, -1));
         Button("btnSettings_", c, "btn_settings", "Settings", new Vector3(0, -150, -1));
         Close(c);
-        Done(MenuController.Window.winPause, w);
     }
 
-    static void LoseMessage()
+    static void LoseMessage(WinMessageLose w, Transform c)
     {
-        Transform c;
-        WinMessageLose w = Window<WinMessageLose>(MenuController.Window.WinLoseMessage, "lose_bg", out c);
         w.labelMessage = Label("lbl_message", c, "", new Vector3(0, 100, -1));
         Button("btnOk_", c, "btn_ok", "OK", new Vector3(0, -200, -1));
-        Done(MenuController.Window.WinLoseMessage, w);
     }
 
-    static void ExtraAmun()
+    static void ExtraAmun(WinExtraAmun w, Transform c)
     {
-        Transform c;
-        WinExtraAmun w = Window<WinExtraAmun>(MenuController.Window.WinExtraAmun, "extra_bg", out c);
         Label("lbl_title", c, "Out of bubbles!", new Vector3(0, 250, -1));
         w.lbl_count = Label("lbl_count", c, "", new Vector3(0, 100, -1));
         w.lbl_price = Label("lbl_price", c, "", new Vector3(0, 0, -1));
         Button("btnBuy_", c, "btn_buy", "Buy", new Vector3(0, -150, -1));
         Close(c);
-        Done(MenuController.Window.WinExtraAmun, w);
     }
 }
