@@ -117,7 +117,7 @@ namespace UnityEngine
             foreach (string ext in new[] { ".xml", ".txt", ".json" })
             {
                 string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-                if (File.Exists(file)) return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+                if (File.Exists(file)) return new TextAsset(Path.GetFileName(path), File.ReadAllText(file));
             }
             return null;
         }
@@ -125,26 +125,14 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] data;
+        readonly string content;
 
-        internal TextAsset(string name, byte[] data)
+        internal TextAsset(string name, string text)
         {
             this.name = name;
-            this.data = data;
+            content = text;
         }
 
-        public byte[] bytes { get { return data; } }
-
-        /// <summary>The bytes as UTF-8 (a byte order mark dropped).</summary>
-        public string text
-        {
-            get
-            {
-                int skip = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
-                return System.Text.Encoding.UTF8.GetString(data, skip, data.Length - skip);
-            }
-        }
-
-        public override string ToString() { return text; }
+        public string text { get { return content; } }
     }
 }
