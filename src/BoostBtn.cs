@@ -39,7 +39,7 @@ public class BoostBtn : MonoBehaviour
     /// </summary>
     public void makeFree()
     {
-        if (boostInfo == null || boostInfo.getType() == BoostInfo.Type.EMPTY)
+        if (boostInfo.getType() == BoostInfo.Type.EMPTY)
             return;
         price.text = "free";
         sprite_currency.gameObject.SetActive(false);

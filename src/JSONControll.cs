@@ -34,12 +34,9 @@ public class JSONControll : MonoBehaviour
         if (!string.IsNullOrEmpty(www.error))
         {
             Debug.Log("JSONControll: POST failed: " + www.error);
-            if (onFail != null)
-            {
-                onFail();
-            }
+            onFail();
         }
-        else if (onOk != null)
+        else
         {
             onOk(www.text);
         }

@@ -56,11 +56,6 @@ public class MenuController : MonoBehaviour
     public void OpenWindow(Window window, bool isPopUp = false, bool closeOpened = false)
     {
         GameObject prefab = (GameObject)typeof(MenuController).GetField("prefab_" + window).GetValue(this);
-        if (prefab == null)
-        {
-            Debug.LogError("No prefab for window " + window);
-            return;
-        }
         if (closeOpened)
             closeOpenedWindows();
 

@@ -36,8 +36,6 @@ public class WinBoostInfo : ClosableWindow
 
     void showBoost()
     {
-        if (_boosts.Count == 0)
-            return;
         Boost boost = _boosts[_index];
         lbl_name.text = boost.getName();
         lbl_description.text = boost.getDescription();
@@ -46,16 +44,12 @@ public class WinBoostInfo : ClosableWindow
 
     void btnNextClick(BaseButton btn)
     {
-        if (_boosts.Count == 0)
-            return;
         _index = (_index + 1) % _boosts.Count;
         showBoost();
     }
 
     void btnPrevClick(BaseButton btn)
     {
-        if (_boosts.Count == 0)
-            return;
         _index = (_index + _boosts.Count - 1) % _boosts.Count;
         showBoost();
     }

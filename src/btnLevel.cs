@@ -10,16 +10,9 @@ public class btnLevel : MonoBehaviour
     public FriendsAvatars friendsAvatars;
     public UISprite[] stars;
 
-    void Awake()
-    {
-        if (btn == null)
-            btn = GetComponent<BaseButton>();
-    }
-
     public void SetLable(string text)
     {
-        if (btn.label != null)
-            btn.label.text = text;
+        btn.label.text = text;
     }
 
     /// <summary>
@@ -33,8 +26,7 @@ public class btnLevel : MonoBehaviour
 
         btn.enabled = !locked;
         btn.ApplySprite();
-        if (btn.label != null)
-            btn.label.gameObject.SetActive(!locked);
+        btn.label.gameObject.SetActive(!locked);
         for (int i = 0; i < stars.Length; i++)
         {
             stars[i].gameObject.SetActive(!locked);
