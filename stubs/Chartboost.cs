@@ -4,13 +4,11 @@ using UnityEngine;
 
 public static class Chartboost
 {
-    public static string appId;
-    public static List<string> cachedLocations = new List<string>();
+    static List<string> cachedLocations = new List<string>();
     public static List<string> shownInterstitials = new List<string>();
 
     public static void init(string chartboostAppId, string appSignature)
     {
-        appId = chartboostAppId;
         Debug.Log("[Chartboost] init " + chartboostAppId);
     }
 

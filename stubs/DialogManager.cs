@@ -31,22 +31,13 @@ public class DialogManager
         Debug.Log("[Dialog] " + message + " (yes/no)");
     }
 
-    // The player's tap on yes or no (the host's `answer yes|no`). Returns false when no dialog shows.
-    public static bool Answer(bool yes)
+    // The player's tap on yes or no (the host's `answer yes|no`) on the dialog showing.
+    public static void Answer(bool yes)
     {
-        if (pendingMessage == null)
-        {
-            Debug.Log("[Dialog] no dialog to answer");
-            return false;
-        }
         Action<bool> callback = _pendingCallback;
         Debug.Log("[Dialog] answered " + (yes ? "yes" : "no") + ": " + pendingMessage);
         pendingMessage = null;
         _pendingCallback = null;
-        if (callback != null)
-        {
-            callback(yes);
-        }
-        return true;
+        callback(yes);
     }
 }

@@ -35,17 +35,17 @@ public class iTween : MonoBehaviour
     {
         iTween tw = target.GetComponent<iTween>();
         if (tw == null || tw.mDone) tw = target.AddComponent<iTween>();
-        tw.mPath = args.ContainsKey("path") ? (Vector3[])args["path"] : new Vector3[0];
-        tw.mLocal = args.ContainsKey("islocal") && (bool)args["islocal"];
-        tw.mEase = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.linear;
-        tw.mTime = args.ContainsKey("time") ? System.Convert.ToSingle(args["time"]) : 1f;
+        tw.mPath = (Vector3[])args["path"];
+        tw.mLocal = (bool)args["islocal"];
+        tw.mEase = (EaseType)args["easetype"];
+        tw.mTime = System.Convert.ToSingle(args["time"]);
         tw.mElapsed = 0f;
         tw.enabled = true;
     }
 
     void Update()
     {
-        if (mDone || mPath == null || mPath.Length == 0) return;
+        if (mDone) return;
         mElapsed += Time.deltaTime;
         float t = mTime > 0f ? Mathf.Clamp01(mElapsed / mTime) : 1f;
         float e = mEase == EaseType.easeOutSine ? Mathf.Sin(t * Mathf.PI * 0.5f) : t;
@@ -64,7 +64,6 @@ public class iTween : MonoBehaviour
     Vector3 PointOnPath(float u)
     {
         int n = mPath.Length;
-        if (n == 1) return mPath[0];
         float f = Mathf.Clamp01(u) * (n - 1);
         int i = Mathf.Min((int)f, n - 2);
         float s = f - i;
