@@ -13,12 +13,7 @@ public static class Build
     }
 
     /// <summary>An empty object; without a parent it is an inactive root.</summary>
-    public static GameObject Obj(string name, Transform parent)
-    {
-        return Obj(name, parent, Vector3.zero);
-    }
-
-    public static GameObject Obj(string name, Transform parent, Vector3 localPos)
+    public static GameObject Obj(string name, Transform parent, Vector3 localPos = default(Vector3))
     {
         GameObject go = new GameObject(name);
         if (parent == null)
@@ -36,14 +31,9 @@ public static class Build
     }
 
     /// <summary>A child object carrying one component, returned.</summary>
-    public static T Add<T>(string name, Transform parent, Vector3 localPos) where T : Component
+    public static T Add<T>(string name, Transform parent, Vector3 localPos = default(Vector3)) where T : Component
     {
         return Obj(name, parent, localPos).AddComponent<T>();
-    }
-
-    public static T Add<T>(string name, Transform parent) where T : Component
-    {
-        return Add<T>(name, parent, Vector3.zero);
     }
 
     public static UILabel Label(string name, Transform parent, string text = "", Vector3 localPos = default(Vector3))

@@ -483,7 +483,7 @@ public static class GameHost
     static List<Transform> OpenWindows()
     {
         MenuController menu = MenuController.runtime;
-        if (menu == null || menu.openedWindows == null)
+        if (menu == null)
         {
             return new List<Transform>();
         }
@@ -697,12 +697,7 @@ public static class GameHost
 
     static void Static(Type type, string field, object value)
     {
-        FieldInfo f = type.GetField(field, AnyStatic);
-        if (f == null)
-        {
-            throw new MissingFieldException(type.Name, field);
-        }
-        f.SetValue(null, value);
+        type.GetField(field, AnyStatic).SetValue(null, value);
     }
 
     /// <summary>
@@ -767,10 +762,6 @@ public static class GameHost
         Static(typeof(LocalNotificationHandler), "_lastEnergyGain", -1);
         // A dialog left showing by the previous run is gone with it (without answering it).
         DialogManager.pendingMessage = null;
-        FieldInfo callback = typeof(DialogManager).GetField("_pendingCallback", AnyStatic);
-        if (callback != null)
-        {
-            callback.SetValue(null, null);
-        }
+        Static(typeof(DialogManager), "_pendingCallback", null);
     }
 }
