@@ -106,6 +106,12 @@ public static class Build
         return msg;
     }
 
+    /// <summary>Sets a field the inspector would set that the script keeps private.</summary>
+    public static void SetPrivate(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+
     public static void SetLayer(GameObject go, int layer)
     {
         go.layer = layer;

@@ -113,9 +113,4 @@ public static class InterfaceScene
     {
         return new Vector3(i % 2 == 0 ? -150 : 150, -250 + i * 300, 0);
     }
-
-    public static void SetPrivate(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
-    }
 }

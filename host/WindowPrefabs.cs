@@ -158,7 +158,7 @@ public static class WindowPrefabs
             lvl.friendsAvatars = Add<FriendsAvatars>("friends", b.transform, new Vector3(-50, 60, -1));
             levels[i] = lvl;
         }
-        typeof(WinLevelSelect).GetField("btnLevels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(w, levels);
+        SetPrivate(w, "btnLevels", levels);
         w.prefab_newLevelParticles = Prefabs.NewLevelParticles;
         BaseButton zoom = Button("btnZoom_", c, "btn_zoom", null, new Vector3(300, -400, -1), 80, 80);
         zoom.gameObject.AddComponent<UIAnchor>().side = UIAnchor.Side.BottomLeft;
