@@ -16,7 +16,6 @@ public class UIAtlas : MonoBehaviour
 
     public Sprite GetSprite(string name)
     {
-        if (string.IsNullOrEmpty(name)) return null;
         foreach (Sprite s in spriteList)
             if (s.name == name) return s;
         return null;

@@ -40,8 +40,7 @@ public class UICamera : MonoBehaviour
     /// <summary>Sends an input event (OnClick, OnPress(bool), OnDrag(Vector2)...) to an object.</summary>
     public static void Notify(GameObject go, string funcName, object obj)
     {
-        if (go != null)
-            go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+        go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 
     void Awake()

@@ -21,11 +21,7 @@ public class UIDraggablePanel : MonoBehaviour
     /// <summary>Centre of the clip area in the panel's local space.</summary>
     public Vector2 clipCenter
     {
-        get
-        {
-            UIPanel p = panel;
-            return p != null ? new Vector2(p.clipRange.x, p.clipRange.y) : Vector2.zero;
-        }
+        get { return new Vector2(panel.clipRange.x, panel.clipRange.y); }
     }
 
     /// <summary>
@@ -37,14 +33,10 @@ public class UIDraggablePanel : MonoBehaviour
         Transform t = transform;
         Vector3 s = t.localScale;
         t.localPosition += new Vector3(relative.x * s.x, relative.y * s.y, 0f);
-        UIPanel p = panel;
-        if (p != null)
-        {
-            Vector4 cr = p.clipRange;
-            cr.x -= relative.x;
-            cr.y -= relative.y;
-            p.clipRange = cr;
-        }
+        Vector4 cr = panel.clipRange;
+        cr.x -= relative.x;
+        cr.y -= relative.y;
+        panel.clipRange = cr;
     }
 
     /// <summary>Glides the contents until the clip centre reaches `center`; the last call wins.</summary>
