@@ -133,8 +133,6 @@ public class FacebookHandler : Singleton<FacebookHandler>
     /// </summary>
     public void publishPlayerScore(int score)
     {
-        if (!FB.IsLoggedIn)
-            return;
         FacebookUtilities.instance.postScore(score, ok => Debug.Log("FacebookHandler: score " + score + " posted: " + ok));
     }
 
@@ -143,8 +141,6 @@ public class FacebookHandler : Singleton<FacebookHandler>
     /// </summary>
     public void tryReloadedScoreFriends()
     {
-        if (!FB.IsLoggedIn)
-            return;
         LeaderboardHandler.Instance.downloadFriendsScore(ok =>
         {
             if (ok)
@@ -158,8 +154,6 @@ public class FacebookHandler : Singleton<FacebookHandler>
     /// </summary>
     public void tryLogin()
     {
-        if (FB.IsLoggedIn)
-            return;
         FB.Login(Permissions, result =>
         {
             if (!FB.IsLoggedIn)
@@ -179,8 +173,6 @@ public class FacebookHandler : Singleton<FacebookHandler>
 
     public void tryLogout()
     {
-        if (!FB.IsLoggedIn)
-            return;
         FB.Logout();
         AvatarsStorage.Instance.me = null;
         AvatarsStorage.Instance.friends = new List<UserInformation>();

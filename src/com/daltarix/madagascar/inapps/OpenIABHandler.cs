@@ -45,10 +45,6 @@ namespace com.daltarix.madagascar.inapps
         /// </summary>
         private static void closeWindows()
         {
-            if (MenuController.runtime == null)
-            {
-                return;
-            }
             bool closed = true;
             while (closed)
             {
