@@ -115,30 +115,16 @@ namespace UnityEngine
         /// none when the object is inactive).</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            if (!activeInHierarchy) return;
-            if (!Engine.SendToObject(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (activeInHierarchy) Engine.SendToObject(this, methodName, value);
         }
 
         // ---- find ----
 
-        /// <summary>An active object by name, or by a path "a/b" of names (a leading "/" means from a root).</summary>
+        /// <summary>An active object of that name.</summary>
         public static GameObject Find(string name)
         {
-            bool fromRoot = name.StartsWith("/");
-            string[] parts = name.Trim('/').Split('/');
-            foreach (GameObject go in Engine.objects.ToArray())
-            {
-                if (go.destroyed || go.name != parts[parts.Length - 1] || !go.activeInHierarchy) continue;
-                Transform t = go.trans;
-                bool ok = true;
-                for (int i = parts.Length - 2; i >= 0 && ok; i--)
-                {
-                    t = t.parentT;
-                    ok = (object)t != null && t.name == parts[i];
-                }
-                if (ok && (!fromRoot || (object)t.parentT == null)) return go;
-            }
+            foreach (GameObject go in Engine.objects)
+                if (!go.destroyed && go.name == name && go.activeInHierarchy) return go;
             return null;
         }
     }

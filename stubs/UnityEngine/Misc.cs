@@ -9,7 +9,6 @@ namespace UnityEngine
 
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1,
     }
 
