@@ -58,8 +58,6 @@ namespace UnityEngine
             {
                 Transform p = IsNull(value) ? null : value;
                 if ((object)p == parentT) return;
-                for (Transform a = p; (object)a != null; a = a.parentT)
-                    if ((object)a == this) { Debug.LogError("Cannot make a transform a child of itself"); return; }
                 Vector3 wp = position, ws = lossyScale;
                 Quaternion wr = rotation;
                 bool was = gameObject.activeInHierarchy;
@@ -93,22 +91,13 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return children[index]; }
 
-        /// <summary>A child by name, or by a path "a/b" of names below this transform (inactive ones too).</summary>
-        public Transform Find(string name)
+        /// <summary>A child of that name (inactive ones too).</summary>
+        public Transform FindChild(string name)
         {
-            Transform t = this;
-            foreach (string part in name.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform c in t.children)
-                    if (!c.destroyed && c.name == part) { next = c; break; }
-                if ((object)next == null) return null;
-                t = next;
-            }
-            return t;
+            foreach (Transform c in children)
+                if (!c.destroyed && c.name == name) return c;
+            return null;
         }
-
-        public Transform FindChild(string name) { return Find(name); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
