@@ -49,10 +49,7 @@ namespace UnityEngine
 
         static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
         {
-            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject;
-            if ((object)source == null && original is Component) source = ((Component)original).gameObject;
-            if ((object)source == null) throw new ArgumentException("Instantiate of " + original.GetType().Name + " is not supported here.");
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
 
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<KeyValuePair<Component, Component>>();
@@ -152,9 +149,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if ((object)go == null && target is Component) go = ((Component)target).gameObject;
-            if ((object)go != null) go.transform.root.gameObject.keepOnLoad = true;
+            ((GameObject)target).transform.root.gameObject.keepOnLoad = true;
         }
 
         // ---- Find ----
