@@ -15,9 +15,8 @@ public class StatsServer
 {
     // The stored scores by player id; lock it when reading while the server runs.
     public Dictionary<string, int[]> scores = new Dictionary<string, int[]>();
-    public List<string> requests = new List<string>();
-    public int port;
-    public string file;
+    int port;
+    string file;
 
     HttpListener _listener;
     Task _loop;
@@ -40,12 +39,7 @@ public class StatsServer
 
     public void stop()
     {
-        if (_listener == null)
-        {
-            return;
-        }
         _listener.Close();
-        _listener = null;
         try
         {
             _loop.Wait(1000);
@@ -81,11 +75,6 @@ public class StatsServer
         {
             body = reader.ReadToEnd();
         }
-        lock (scores)
-        {
-            requests.Add(body);
-        }
-
         int status = 200;
         string reply;
         try
