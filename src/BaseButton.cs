@@ -36,7 +36,7 @@ public class BaseButton : MonoBehaviour
     public void ApplySprite()
     {
         string shown = enabled || string.IsNullOrEmpty(disabledSpriteName) ? enabledSpriteName : disabledSpriteName;
-        if (sprite != null && !string.IsNullOrEmpty(shown))
+        if (!string.IsNullOrEmpty(shown))
             sprite.spriteName = shown;
     }
 
@@ -52,7 +52,7 @@ public class BaseButton : MonoBehaviour
     {
         if (!enabled)
             return;
-        if (isDown && sprite != null && !string.IsNullOrEmpty(pressedSpriteName))
+        if (isDown && !string.IsNullOrEmpty(pressedSpriteName))
             sprite.spriteName = pressedSpriteName;
         else
             ApplySprite();

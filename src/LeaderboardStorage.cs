@@ -45,7 +45,7 @@ public class LeaderboardStorage : Singleton<LeaderboardStorage>
         foreach (UserInformation friend in AvatarsStorage.Instance.friends)
         {
             int[] levels;
-            if (_scores.TryGetValue(friend.id, out levels) && levelIndex >= 0 && levelIndex < levels.Length && levels[levelIndex] > 0)
+            if (_scores.TryGetValue(friend.id, out levels) && levelIndex < levels.Length && levels[levelIndex] > 0)
             {
                 users.Add(friend, levels[levelIndex]);
             }
