@@ -21,18 +21,23 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AudioClip : Object
+    /// <summary>A placeholder clip of a name and a length in seconds: what audio and animation clips share here.</summary>
+    public abstract class Clip : Object
     {
         readonly float seconds;
 
-        /// <summary>A placeholder clip of that name and length in seconds.</summary>
-        public AudioClip(string name, float length)
+        protected Clip(string name, float length)
         {
             this.name = name;
             seconds = length;
         }
 
         public float length { get { return seconds; } }
+    }
+
+    public sealed class AudioClip : Clip
+    {
+        public AudioClip(string name, float length) : base(name, length) { }
     }
 
     public class AudioSource : Behaviour
@@ -53,18 +58,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AnimationClip : Object
+    public sealed class AnimationClip : Clip
     {
-        readonly float seconds;
-
-        /// <summary>A placeholder clip of that name and length in seconds.</summary>
-        public AnimationClip(string name, float length)
-        {
-            this.name = name;
-            seconds = length;
-        }
-
-        public float length { get { return seconds; } }
+        public AnimationClip(string name, float length) : base(name, length) { }
     }
 
     public class Animation : Behaviour
