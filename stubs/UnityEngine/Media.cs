@@ -77,22 +77,14 @@ namespace UnityEngine
             clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
         }
 
-        public bool Play() { return Start(clip); }
+        public void Play() { Start(clip); }
 
-        public bool Play(string animation)
-        {
-            AnimationClip c = clips.Find(p => p.Key == animation).Value;
-            if (IsNull(c) && !IsNull(clip) && clip.name == animation) c = clip;
-            if (IsNull(c)) Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
-            return Start(c);
-        }
+        public void Play(string animation) { Start(clips.Find(p => p.Key == animation).Value); }
 
-        bool Start(AnimationClip c)
+        void Start(AnimationClip c)
         {
-            if (IsNull(c)) return false;
             playing = c;
             startedAt = Engine.time;
-            return true;
         }
 
         /// <summary>While the clip started last is within its length in game time.</summary>
