@@ -12,6 +12,6 @@ public class TweenAlpha : UITweener
     protected override void Sample(float f)
     {
         if (mWidget == null) mWidget = GetComponentInChildren<UIWidget>();
-        if (mWidget != null) mWidget.alpha = Mathf.Lerp(from, to, f);
+        mWidget.alpha = Mathf.Lerp(from, to, f);
     }
 }

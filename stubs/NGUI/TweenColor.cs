@@ -12,6 +12,6 @@ public class TweenColor : UITweener
     protected override void Sample(float f)
     {
         if (mWidget == null) mWidget = GetComponentInChildren<UIWidget>();
-        if (mWidget != null) mWidget.color = Color.Lerp(from, to, f);
+        mWidget.color = Color.Lerp(from, to, f);
     }
 }

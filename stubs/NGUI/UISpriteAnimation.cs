@@ -30,16 +30,15 @@ public class UISpriteAnimation : MonoBehaviour
         mIndex = 0;
         mTime = 0f;
         mPlaying = true;
-        if (mSprite != null && mFrames.Count > 0) mSprite.spriteName = mFrames[0];
+        mSprite.spriteName = mFrames[0];
     }
 
     void RebuildFrames()
     {
         if (mSprite == null) mSprite = GetComponent<UISprite>();
         mFrames.Clear();
-        if (mSprite == null || mSprite.atlas == null) return;
         foreach (UIAtlas.Sprite s in mSprite.atlas.spriteList)
-            if (string.IsNullOrEmpty(namePrefix) || s.name.StartsWith(namePrefix, System.StringComparison.Ordinal))
+            if (s.name.StartsWith(namePrefix, System.StringComparison.Ordinal))
                 mFrames.Add(s.name);
         mFrames.Sort(string.CompareOrdinal);
     }
@@ -50,7 +49,7 @@ public class UISpriteAnimation : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (!mPlaying || mFrames.Count == 0 || framesPerSecond <= 0) return;
+        if (!mPlaying) return;
         float frameTime = 1f / framesPerSecond;
         mTime += Time.deltaTime;
         while (mPlaying && mTime >= frameTime)
