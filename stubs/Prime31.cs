@@ -7,20 +7,12 @@ namespace Prime31
     public static class JsonExtensions
     {
         // Objects become Dictionary<string, object>, arrays List<object>, whole numbers long, other
-        // numbers double, true/false bool, null null. Text that is not a JSON object gives null.
+        // numbers double, true/false bool, null null.
         public static Dictionary<string, object> dictionaryFromJson(this string json)
         {
-            try
+            using (JsonDocument document = JsonDocument.Parse(json))
             {
-                using (JsonDocument document = JsonDocument.Parse(json))
-                {
-                    return toObject(document.RootElement) as Dictionary<string, object>;
-                }
-            }
-            catch (JsonException e)
-            {
-                UnityEngine.Debug.Log("[Prime31] dictionaryFromJson: not JSON: " + e.Message);
-                return null;
+                return (Dictionary<string, object>)toObject(document.RootElement);
             }
         }
 
