@@ -7,17 +7,6 @@ public class AmazonChecker
 {
     private static AmazonChecker _instance;
 
-    private bool _isAmazon;
-
-    private AmazonChecker()
-    {
-#if AMAZON
-        _isAmazon = true;
-#else
-        _isAmazon = false;
-#endif
-    }
-
     public static AmazonChecker getInstance()
     {
         if (_instance == null)
@@ -29,6 +18,10 @@ public class AmazonChecker
 
     public bool isAmazon()
     {
-        return _isAmazon;
+#if AMAZON
+        return true;
+#else
+        return false;
+#endif
     }
 }
