@@ -6,7 +6,7 @@ using UnityEngine;
 /// Boost help, one boost a page: from the shop the level's shop boosts, otherwise (the settings'
 /// help) every boost that has a description.
 /// </summary>
-public class WinBoostInfo : BaseWindow
+public class WinBoostInfo : ClosableWindow
 {
     public UILabel lbl_name;
     public UILabel lbl_description;
@@ -36,8 +36,6 @@ public class WinBoostInfo : BaseWindow
 
     void showBoost()
     {
-        if (_boosts.Count == 0)
-            return;
         Boost boost = _boosts[_index];
         lbl_name.text = boost.getName();
         lbl_description.text = boost.getDescription();
@@ -46,31 +44,13 @@ public class WinBoostInfo : BaseWindow
 
     void btnNextClick(BaseButton btn)
     {
-        if (_boosts.Count == 0)
-            return;
         _index = (_index + 1) % _boosts.Count;
         showBoost();
     }
 
     void btnPrevClick(BaseButton btn)
     {
-        if (_boosts.Count == 0)
-            return;
         _index = (_index + _boosts.Count - 1) % _boosts.Count;
         showBoost();
-    }
-
-    void btnCloseClick(BaseButton btn)
-    {
-        MenuController.runtime.openedWindows.Pop();
-        Destroy(gameObject);
-    }
-
-    void Update()
-    {
-        if (Input.GetKeyDown(KeyCode.Escape) && MenuController.runtime.openedWindows.Peek() == transform)
-        {
-            btnCloseClick(null);
-        }
     }
 }

@@ -21,18 +21,23 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AudioClip : Object
+    /// <summary>A placeholder clip of a name and a length in seconds: what audio and animation clips share here.</summary>
+    public abstract class Clip : Object
     {
         readonly float seconds;
 
-        /// <summary>A placeholder clip of that name and length in seconds.</summary>
-        public AudioClip(string name, float length)
+        protected Clip(string name, float length)
         {
             this.name = name;
             seconds = length;
         }
 
         public float length { get { return seconds; } }
+    }
+
+    public sealed class AudioClip : Clip
+    {
+        public AudioClip(string name, float length) : base(name, length) { }
     }
 
     public class AudioSource : Behaviour
@@ -53,18 +58,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class AnimationClip : Object
+    public sealed class AnimationClip : Clip
     {
-        readonly float seconds;
-
-        /// <summary>A placeholder clip of that name and length in seconds.</summary>
-        public AnimationClip(string name, float length)
-        {
-            this.name = name;
-            seconds = length;
-        }
-
-        public float length { get { return seconds; } }
+        public AnimationClip(string name, float length) : base(name, length) { }
     }
 
     public class Animation : Behaviour
@@ -81,22 +77,14 @@ namespace UnityEngine
             clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
         }
 
-        public bool Play() { return Start(clip); }
+        public void Play() { Start(clip); }
 
-        public bool Play(string animation)
-        {
-            AnimationClip c = clips.Find(p => p.Key == animation).Value;
-            if (IsNull(c) && !IsNull(clip) && clip.name == animation) c = clip;
-            if (IsNull(c)) Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
-            return Start(c);
-        }
+        public void Play(string animation) { Start(clips.Find(p => p.Key == animation).Value); }
 
-        bool Start(AnimationClip c)
+        void Start(AnimationClip c)
         {
-            if (IsNull(c)) return false;
             playing = c;
             startedAt = Engine.time;
-            return true;
         }
 
         /// <summary>While the clip started last is within its length in game time.</summary>
