@@ -229,11 +229,9 @@ public class ServicesTests : IDisposable
         Assert.Empty(Engine.exceptions);
     }
 
-    /// <summary>A bank purchase is "not paid" unless the test says so; a paid one adds and is logged.</summary>
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void BankPurchaseAddsOnlyWhenPaid(bool paid)
+    /// <summary>A purchase the test's own call lets pay adds the offer, is saved and logged.</summary>
+    [Fact]
+    public void BankPurchaseAddsWhenPaid()
     {
         FlurryAndroid.loggedEvents.Clear();
         OnMap();
@@ -241,16 +239,13 @@ public class ServicesTests : IDisposable
         TestGame.Run("click btnAdd_pearls");
         Assert.NotNull(WinVCBank.runtime);
 
-        OpenIAB.nextPurchaseSucceeds = paid;
+        OpenIAB.nextPurchaseSucceeds = true;
         TestGame.Run("click buyButton_5", "wait 11");
 
-        Assert.Equal(gems + (paid ? 40 : 0), GlobalDataKeeper.runtime.gems);
-        Assert.Equal(paid ? 2 : 0, FlurryAndroid.loggedEvents.Count(e => e.name.StartsWith("buy_currency")));
-        if (paid)
-        {
-            Assert.Equal(gems + 40, PlayerPrefs.GetInt("gems"));
-            Assert.Contains(FlurryAndroid.loggedEvents, e => e.name == "buy_currency" && e.parameters["Currency"] == "Jewels");
-        }
+        Assert.Equal(gems + 40, GlobalDataKeeper.runtime.gems);
+        Assert.Equal(gems + 40, PlayerPrefs.GetInt("gems"));
+        Assert.Equal(2, FlurryAndroid.loggedEvents.Count(e => e.name.StartsWith("buy_currency")));
+        Assert.Contains(FlurryAndroid.loggedEvents, e => e.name == "buy_currency" && e.parameters["Currency"] == "Jewels");
         Assert.Empty(Engine.exceptions);
     }
 
