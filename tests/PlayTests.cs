@@ -15,7 +15,7 @@ public class PlayTests
 
     static T Find<T>() where T : Component
     {
-        return Engine.AllObjects.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
+        return DataTests.Find<T>();
     }
 
     static List<T> FindAll<T>() where T : Component
@@ -23,16 +23,9 @@ public class PlayTests
         return Engine.AllObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<T>()).Where(c => c != null).ToList();
     }
 
-    /// <summary>The field's rows as bubble codes, "." for an empty cell.</summary>
-    static List<string> Field()
+    static string[] Field()
     {
-        BubblesGridController grid = Find<BubblesGridController>();
-        List<string> rows = new List<string>();
-        for (int r = 0; r < grid.height; r++)
-        {
-            rows.Add(string.Join(" ", grid.getString(r).Select(b => b == null ? "." : ((int)b.getType()).ToString())));
-        }
-        return rows;
+        return DataTests.Field();
     }
 
     /// <summary>The player's finger held on the play field at X,Y for some frames (not yet lifted).</summary>
@@ -162,7 +155,7 @@ public class PlayTests
         TestGame.Start();
         TestGame.Run("wait 3", PopReds);
         string pops = TestGame.Run("wait 0.7", "show");
-        List<string> afterPops = Field();
+        string[] afterPops = Field();
         TestGame.Run("wait 2", RedToTheLeft, "wait 2", "click btnSwap", YellowAtTheYellows);
         string drops = TestGame.Run("wait 2", "show");
         TestGame.Run("wait 1");
