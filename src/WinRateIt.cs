@@ -34,9 +34,9 @@ public class WinRateIt : BaseWindow {
 		Destroy(gameObject);
 	}
 	void btnCloseClick(BaseButton btn) {
-		// Postpones by two packs. With CountLevelsInPack 20 and a stored 10, the next prompt comes
-		// at level 50. The default here is 8, not 10.
-		int lastValue = PlayerPrefs.GetInt("RateItShower",8);
+		// Postpones by two packs from the stored level, read with tryShow's default: a prompt at
+		// level 10 returns at level 22.
+		int lastValue = PlayerPrefs.GetInt("RateItShower",10);
 		int newLvl = 2*OverallConsts.CountLevelsInPack + lastValue;
 		PlayerPrefs.SetInt("RateItShower",newLvl);
 		MenuController.runtime.openedWindows.Pop();

@@ -229,7 +229,7 @@ public class MapTests
     [InlineData("btnClose_", 22)]
     public void RatePromptFromLevelTenOpensTheStoreOrIsPostponed(string button, int nextPrompt)
     {
-        StartMap(10, () => PlayerPrefs.SetInt("RateItShower", 10));
+        StartMap(10, () => PlayerPrefs.DeleteKey("RateItShower"));
         TestGame.Run("click btnIsland_02", "wait 3");
         Assert.Equal("WinRateIt", Top());
         int urls = Application.openedURLs.Count;
