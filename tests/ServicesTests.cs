@@ -167,6 +167,20 @@ public class ServicesTests : IDisposable
         Assert.Equal(alerts ? 2 : 0, PushNotificationsAndroid.scheduled.Count);
     }
 
+    /// <summary>Quitting keeps the analytics play times (whole minutes, seconds between levels).</summary>
+    [Fact]
+    public void QuitKeepsThePlayTimesForTheNextStart()
+    {
+        string dir = TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 6));
+        TestGame.Run("wait 125", "quit");
+
+        GameHost.Start(dir);
+        Assert.Equal(2, PlayerPrefs.GetInt("timeonfirstawake"));
+        Assert.InRange(PlayerPrefs.GetInt("timebetweenlvl"), 125, 135);
+        Assert.Equal(2, ((FlurryTimers)UnityEngine.Object.FindObjectOfType(typeof(FlurryTimers))).getTimeFromFirstAwake());
+        Assert.Empty(Engine.exceptions);
+    }
+
     /// <summary>
     /// The banner shows in the game and hides after it, unless ads were bought; taps on the
     /// banner's strip at the bottom do not shoot.

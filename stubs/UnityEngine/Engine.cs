@@ -42,11 +42,7 @@ namespace UnityEngine
         public static void Reset(string persistentDataPath)
         {
             PlayerPrefs.Flush();
-            // OnDestroy may make new objects (a singleton's Instance): those go too
-            for (int pass = 0; pass < 10 && objects.Exists(o => !o.destroyed && !o.isPrefab); pass++)
-                foreach (GameObject go in objects.ToArray())
-                    if (!go.destroyed && !go.isPrefab && (object)go.transform.parentT == null) DoDestroy(go);
-            Sweep();
+            DestroyAll();
             coroutines.Clear();
             invokes.Clear();
             pendingDestroy.Clear();
@@ -64,6 +60,15 @@ namespace UnityEngine
             Application.persistentDataPath = persistentDataPath;
             Application.loadedLevelName = "";
             PlayerPrefs.Reload();
+        }
+
+        static void DestroyAll()
+        {
+            // OnDestroy may make new objects (a singleton's Instance): those go too
+            for (int pass = 0; pass < 10 && objects.Exists(o => !o.destroyed && !o.isPrefab); pass++)
+                foreach (GameObject go in objects.ToArray())
+                    if (!go.destroyed && !go.isPrefab && (object)go.transform.parentT == null) DoDestroy(go);
+            Sweep();
         }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -307,8 +312,7 @@ namespace UnityEngine
             if (quitPending)
             {
                 quitPending = false;
-                foreach (MonoBehaviour b in behaviours.ToArray())
-                    if (!b.destroyed && b.awoken) Call(b, "OnApplicationQuit");
+                Quit();
             }
             Sweep();
         }
@@ -348,9 +352,17 @@ namespace UnityEngine
         {
             quitRequested = true;
             if (inFrame) quitPending = true;
-            else
-                foreach (MonoBehaviour b in behaviours.ToArray())
-                    if (!b.destroyed && b.awoken) Call(b, "OnApplicationQuit");
+            else Quit();
+        }
+
+        /// <summary>As Unity quits: OnApplicationQuit to every script, then every object is destroyed
+        /// (OnDisable, OnDestroy) and PlayerPrefs are written.</summary>
+        static void Quit()
+        {
+            foreach (MonoBehaviour b in behaviours.ToArray())
+                if (!b.destroyed && b.awoken) Call(b, "OnApplicationQuit");
+            DestroyAll();
+            PlayerPrefs.Flush();
         }
 
         // ================= messages by reflection =================
