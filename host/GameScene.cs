@@ -59,8 +59,11 @@ public static class GameScene
         Wheel wheel = MakeWheel(bottom.transform);
 
         // ---- touches: the play area, and the colliders that block it while something runs ----
-        GameObject touchGO = Obj("TouchArea", root);
-        touchGO.transform.localScale = new Vector3(Screen.width, Screen.height, 1);
+        // The play field from the aiming point up: TouchController.Awake lifts the lower edge by the
+        // ad strip, which AimingPoint already counts.
+        float aimY = GameScreenConsts.AimingPoint.y - AdController.getHeight();
+        GameObject touchGO = Obj("TouchArea", root, new Vector3(0, aimY / 2, 0));
+        touchGO.transform.localScale = new Vector3(Screen.width, Screen.height - aimY, 1);
         Box(touchGO, Vector3.one);
         TouchController touch = touchGO.AddComponent<TouchController>();
         touch.lemurController = lemur;

@@ -82,6 +82,19 @@ public class PlayTests
         Assert.Empty(Engine.exceptions);
     }
 
+    [Fact]
+    public void TapBelowTheThrowingPointThrowsNothing()
+    {
+        TestGame.Start();
+        TestGame.Run("wait 5", "touch 384 200", "wait 3");
+        Assert.Equal(15, Find<BirdController>().getCountAvailableBubble());
+
+        TestGame.Run(PopReds, "wait 3");
+        Assert.Equal(14, Find<BirdController>().getCountAvailableBubble());
+        Assert.Equal(new[] { "1 1 1 1 . . . 0 0 0 0", "2 22 1 . . . . 0 17 0 ." }, Field());
+        Assert.Empty(Engine.exceptions);
+    }
+
     [Theory]
     [InlineData(2, "Rescue all the babes, and you win!")]
     [InlineData(3, "Press here to switch between bubbles!")]

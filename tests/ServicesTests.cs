@@ -207,7 +207,7 @@ public class ServicesTests : IDisposable
         int shots = GlobalDataKeeper.runtime.selectedLevel.staticInfo.bubblesCount;
         TestGame.Run("touch 384 60", "wait 2");
         Assert.Equal(shots, BirdShots());
-        TestGame.Run("touch 384 130", "wait 2");
+        TestGame.Run("touch 384 400", "wait 2");
         Assert.Equal(shots - 1, BirdShots());
 
         int hides = AndroidJavaObject.calls.Count(c => c.EndsWith("#hide"));
