@@ -296,6 +296,12 @@ public class WinMap : BaseWindow
             int curLevel = PlayerPrefs.GetInt("lemur_head_Island_onLevel", 1);
             int curIsland = Common.levelToIsland(curLevel);
             centerOnIslandButton(chapterBtn[curIsland - 1].gameObject, GlobalDataKeeper.fromLevel);
+            // Unless the level picker opens by itself (it takes the block off), the map takes taps
+            // again once the walk has ended.
+            if (!GlobalDataKeeper.fromLevel)
+            {
+                GlobalDataKeeper.runtime.hideLoadingPanel();
+            }
         }
     }
 

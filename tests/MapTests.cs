@@ -224,6 +224,20 @@ public class MapTests
         Assert.Empty(Engine.exceptions);
     }
 
+    /// <summary>The map takes taps once the head's walk on a start, or a replay of level 2, has ended.</summary>
+    [Fact]
+    public void MapTakesTapsAfterTheHeadsWalkAndAfterAReplayBelowLevelFive()
+    {
+        StartMap(7);
+        TestGame.Run("wait 12", "touch 684 62");
+        Assert.Equal("winSettings", Top());
+
+        TestGame.Start(() => PlayerPrefs.SetInt("levelToPlay", 2));
+        TestGame.Run("wait 5", "click btnPause", "click btnReplay_", "wait 10", "touch 684 62");
+        Assert.Equal("winSettings", Top());
+        Assert.Empty(Engine.exceptions);
+    }
+
     [Theory]
     [InlineData("btnRateIt_", 0)]
     [InlineData("btnClose_", 22)]
