@@ -115,15 +115,14 @@ public class Wheel : MonoBehaviour {
 
     void sortingBoostCollection( bool firstSort = false ) {
         if( firstSort ) {
-            // Moves B_ANTI_BATS to index 0 and B_UNDO to index 1. The swap assumes at least two
-            // boosts whenever B_UNDO is present. With a single boost, index 1 is out of range.
+            // Moves B_ANTI_BATS to index 0 and B_UNDO to index 1; a lone B_UNDO stays at index 0.
             for( int i = 0, count = _boosts.Count; i < count; ++ i ) {
                 Boost temp;
                 if( _boosts[ i ].getType() == BoostInfo.Type.B_ANTI_BATS ) {
                     temp = _boosts[ i ];
                     _boosts[ i ] = _boosts[ 0 ];
                     _boosts[ 0 ] = temp;
-                } else if( _boosts[ i ].getType() == BoostInfo.Type.B_UNDO ) {
+                } else if( _boosts[ i ].getType() == BoostInfo.Type.B_UNDO && count > 1 ) {
                     temp = _boosts[ i ];
                     _boosts[ i ] = _boosts[ 1 ];
                     _boosts[ 1 ] = temp;
