@@ -18,11 +18,9 @@ public class WinPause : BaseWindow {
 		}
 	}
 
-	/// <summary>
-	/// Unlike resume, this does not pop openedWindows.
-	/// </summary>
 	void btnCloseClick(BaseButton btn) {
 		Destroy(gameObject);
+		MenuController.runtime.openedWindows.Pop();
 	}
 
 	void btnReplayClick(BaseButton btn) {
