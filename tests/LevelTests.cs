@@ -150,13 +150,17 @@ public class LevelTests
 
     // ================= 24 undo =================
 
-    /// <summary>A shot that frees one of two prisoners, and one that adds a row under the field.</summary>
+    /// <summary>
+    /// A shot that frees one of two prisoners, one that adds a row under the field, and a wheel
+    /// that holds undo alone.
+    /// </summary>
     [Theory]
-    [InlineData("0 0 0 0 0 17 0 0 15 17 15")]
-    [InlineData("15 15 15 15 15 15 15 15 15 15 17")]
-    public void UndoOnTheWheelBringsBackTheFieldQueueShotsAndScore(string rows)
+    [InlineData("0 0 0 0 0 17 0 0 15 17 15", "B_EXTRA_BBLS B_UNDO")]
+    [InlineData("15 15 15 15 15 15 15 15 15 15 17", "B_EXTRA_BBLS B_UNDO")]
+    [InlineData("0 0 0 0 0 17 0 0 15 17 15", "B_UNDO")]
+    public void UndoOnTheWheelBringsBackTheFieldQueueShotsAndScore(string rows, string boosts)
     {
-        Play(5, 10, rows, boosts: "B_EXTRA_BBLS B_UNDO");
+        Play(5, 10, rows, boosts: boosts);
         string field = Field();
         List<int> queue = Queue();
         TestGame.Run("drag Wheel -50 -50", "wait 2", "click Wheel");
@@ -336,6 +340,9 @@ public class LevelTests
         TestGame.Run("click btnClose_", "click btnResume_", ShootUp, "wait 1");
         Assert.Empty(Windows());
         Assert.Equal(9, Shots());
+
+        TestGame.Run("click btnPause", "click btnClose_");
+        Assert.Empty(MenuController.runtime.openedWindows);
     }
 
     [Theory]
