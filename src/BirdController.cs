@@ -132,6 +132,7 @@ public class BirdController : MonoBehaviour, IUndo
     {
         if (_firstBubble != null)
         {
+            CancelInvoke("changeDepthBoxBubble");
             iTween itween = _firstBubble.GetComponent<iTween>();
             if (itween != null)
             {

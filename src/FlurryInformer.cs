@@ -238,7 +238,7 @@ public class FlurryInformer
             }
         }
         // Adds indices of levels whose goal is complete, stopping once five entries exist.
-        for (int i = 0; list.Count<5 && i < GlobalDataKeeper.runtime.levels.Count; i++)
+        for (int i = 0; GlobalDataKeeper.runtime != null && list.Count<5 && i < GlobalDataKeeper.runtime.levels.Count; i++)
         {
             goal = GlobalDataKeeper.runtime.levels[i].staticInfo.goal;
             if (goal.isCompleted && !list.Contains(i))
