@@ -74,8 +74,13 @@ public class ColorInteraction : InteractionBehaviour
             // Only bubbles whose compatibility equals the group colour join the group.
             if (checkRes == color)
             {
-                interactionBubbles.Add(bubble);
-                bubble.setDestroyGeneration(generation);
+                // A bubble already taken by another neighbour's group keeps its place and
+                // generation.
+                if (!interactionBubbles.Contains(bubble))
+                {
+                    interactionBubbles.Add(bubble);
+                    bubble.setDestroyGeneration(generation);
+                }
                 addedBubble.Add(bubble);
             }
 
