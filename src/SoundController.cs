@@ -95,21 +95,21 @@ public class SoundController : BaseObject
     }
 
     /// <summary>
-    /// Returns false when sound is off, the name is unknown, or all pooled sources for it are busy.
+    /// Returns false when sound is off, the name is unknown, all pooled sources for it are busy, or
+    /// withoutEqual is set and the same sound is still playing.
     /// </summary>
     public static bool SoundPlay(string sName, bool isLooped = false, bool withoutEqual = false)
     {
         if (!isSoundOn) return false;
         if (!soundDict.ContainsKey(sName.ToLower())) return false;
-        // This compares against GameObject names, which are built as clip name plus "_" and an
-        // index.
+        // A source that is still playing the same clip blocks the new play.
         if (withoutEqual)
         {
             foreach (List<AudioSource> s in soundDict.Values)
             {
                 foreach (AudioSource src in s)
                 {
-                    if (src != null && src.name == sName)
+                    if (src != null && src.isPlaying && src.clip.name.ToLower() == sName.ToLower())
                     {
                         return false;
                     }
@@ -158,10 +158,12 @@ public class SoundController : BaseObject
     public static void MusicPlay(string mName, bool mustStopPrev=true)
     {
 
-        // While music is off, the name is still remembered so switching music back on starts it.
+        // While music is off, the name is still remembered so switching music back on starts it;
+        // an overlay is not remembered.
         if (!isMusicOn)
         {
-            curMusicName = mName.ToLower();
+            if (mustStopPrev)
+                curMusicName = mName.ToLower();
             return;
         }
         
@@ -183,6 +185,7 @@ public class SoundController : BaseObject
         if(mustStopPrev){
             curMusicName = mName.ToLower();
             musicDict[mName.ToLower()][0].loop = true;
+            musicDict[mName.ToLower()][0].volume = 1f;
         }
         if(!mustStopPrev){
             musicDict[mName.ToLower()][0].loop =false;
