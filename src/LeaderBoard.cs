@@ -83,9 +83,9 @@ public class LeaderBoard : MonoBehaviour {
             if (playerScore > maxScore)
             {
                 cur.score.color = Color.yellow;
+                cur.score.text = playerScore.ToString();
                 if (WinMap.runtime.playerAvatar != null)
                 {
-                    cur.score.text = playerScore.ToString();
                     cur.picture.spriteName = "icon-user";
                     cur.picture.MakePixelPerfect();
                     GameObject avatar = WinMap.runtime.createPlayerAvatarGO(cur.transform, WinMap.runtime.playerAvatar);
@@ -124,9 +124,9 @@ public class LeaderBoard : MonoBehaviour {
                 addAvatar();
                 LeaderBoard_Avatar cur = _avatars[_avatars.Count - 1];
                 cur.score.color = Color.yellow; 
+                cur.score.text = playerScore.ToString();
                 if (WinMap.runtime.playerAvatar != null)
                 {
-                    cur.score.text = playerScore.ToString();
                     cur.picture.spriteName = "icon-user";
                     cur.picture.MakePixelPerfect();
                     GameObject avatar = WinMap.runtime.createPlayerAvatarGO(cur.transform, WinMap.runtime.playerAvatar);
