@@ -34,9 +34,9 @@ public class WinRateIt : BaseWindow {
 		Destroy(gameObject);
 	}
 	void btnCloseClick(BaseButton btn) {
-		// Postpones by two packs from the stored level, read with tryShow's default: a prompt at
-		// level 10 returns at level 22.
-		int lastValue = PlayerPrefs.GetInt("RateItShower",10);
+		// Postpones by two packs from the stored level, read with tryShow's default, or from the
+		// level to play when that is further: a prompt at level 10 returns at level 22.
+		int lastValue = Mathf.Max(PlayerPrefs.GetInt("RateItShower",10), GlobalDataKeeper.runtime.levelToPlay.num);
 		int newLvl = 2*OverallConsts.CountLevelsInPack + lastValue;
 		PlayerPrefs.SetInt("RateItShower",newLvl);
 		MenuController.runtime.openedWindows.Pop();
