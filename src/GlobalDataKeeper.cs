@@ -367,7 +367,7 @@ public class GlobalDataKeeper : MonoBehaviour
     }
 
     private void unpackLevelsZip() {
-        ZipInputStream zipStream = new ZipInputStream(File.OpenRead(updatesZipFilePath));
+        using ZipInputStream zipStream = new ZipInputStream(File.OpenRead(updatesZipFilePath));
         ZipEntry location;
         // The trailing separator makes the StartsWith test reject sibling folders sharing the
         // prefix, such as LevelsXml2.
