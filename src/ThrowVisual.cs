@@ -24,6 +24,7 @@ public class ThrowVisual : MonoBehaviour
 
         // The handler is called once per throw and then cleared. Later onFinished events do
         // nothing until the next throw.
+        throwAnimationBody.onFinished -= onFinishedAnimation;
         throwAnimationBody.onFinished += onFinishedAnimation;
         _completeHandler = completeHandler;
 
