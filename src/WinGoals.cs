@@ -44,7 +44,7 @@ public class WinGoals : BaseWindow
                 var goalItem = NGUITools.AddChild(goalsList_Grid.gameObject, prefab_GoalsList_GoalItem);
                 // The child count prefix keeps items in insertion order when the grid sorts
                 // children by name.
-                goalItem.name = (goalsList_Grid.transform.childCount.ToString() + "_" + goalItem.name);
+                goalItem.name = (goalsList_Grid.transform.childCount.ToString("D2") + "_" + goalItem.name);
                 goalItem.transform.GetComponent<GoalsItem>().init(goal.text, goal.isCompleted);
             }
             goalsList_Grid.Reposition();
