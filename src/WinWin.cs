@@ -78,7 +78,7 @@ public class WinWin : BaseWindow {
 			GlobalDataKeeper.runtime.levelToPlay = GlobalDataKeeper.runtime.levels[levelToUnlockNumber - 1];
             GlobalDataKeeper.newLevelOpened = true;
 		}
-		else
+		else if (!_isLoose)
 			FlurryHandler.Instance.EventPlayedLevel("replay");
 		
 		if (_isLoose) {
@@ -110,7 +110,7 @@ public class WinWin : BaseWindow {
 			if (curLvl.playerHighScore < _score) {
 				highscore.SetActive(false);
 				newHighscore.SetActive(true);
-				SoundController.SoundPlay("new_high_score");
+				SoundController.SoundPlay("new_high_score", false, true);
 				GlobalDataKeeper.runtime.addPlayerHighscore(curLvl, _score);
 				if (GlobalDataKeeper.runtime.isSignedIn)
 					LeaderboardHandler.Instance.uploadMeScore();
