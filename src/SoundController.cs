@@ -102,17 +102,14 @@ public class SoundController : BaseObject
     {
         if (!isSoundOn) return false;
         if (!soundDict.ContainsKey(sName.ToLower())) return false;
-        // A source that is still playing the same clip blocks the new play.
+        // A source of the same sound that is still playing blocks the new play.
         if (withoutEqual)
         {
-            foreach (List<AudioSource> s in soundDict.Values)
+            foreach (AudioSource src in soundDict[sName.ToLower()])
             {
-                foreach (AudioSource src in s)
+                if (src != null && src.isPlaying)
                 {
-                    if (src != null && src.isPlaying && src.clip.name.ToLower() == sName.ToLower())
-                    {
-                        return false;
-                    }
+                    return false;
                 }
             }
         }
