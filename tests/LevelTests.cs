@@ -96,7 +96,7 @@ public class LevelTests
     /// <summary>A cyan prisoner walled in steel: no shot reaches it.</summary>
     const string Walled = "15 15 15 15 15 17 15 15 15 15 15/15 15 15 15 15 15 15 15 15 15";
 
-    // ================= 23 the boost wheel =================
+    // ================= the boost wheel =================
 
     [Fact]
     public void TheWheelTurnedToTheBombSellsItForGemsAndPutsTwoBombsAndTwoShotsInTheQueue()
@@ -148,7 +148,7 @@ public class LevelTests
         Assert.Equal(12, GlobalDataKeeper.runtime.gems);
     }
 
-    // ================= 24 undo =================
+    // ================= undo =================
 
     /// <summary>
     /// A shot that frees one of two prisoners, one that adds a row under the field, and a wheel
@@ -178,7 +178,7 @@ public class LevelTests
         Assert.Empty(Engine.exceptions);
     }
 
-    // ================= 25 goals =================
+    // ================= goals =================
 
     /// <summary>Goals checked on a one-shot win: "1*" is the codes 10-17 (the cyan prisoner among them).</summary>
     [Theory]
@@ -227,7 +227,7 @@ public class LevelTests
         Assert.Equal(level6Result, Windows().Last());
     }
 
-    // ================= 26 win =================
+    // ================= win =================
 
     [Fact]
     public void FreeingTheLastPrisonerWinsWithStarsBananasTheNextLevelAndTheHighScore()
@@ -270,7 +270,7 @@ public class LevelTests
         Assert.Equal("empty-star", win.sprite_star2.spriteName);
     }
 
-    // ================= 27 lose =================
+    // ================= lose =================
 
     [Fact]
     public void OutOfShotsOffersEightMoreForGemsAndTheLemurPlaysOn()
@@ -328,7 +328,7 @@ public class LevelTests
         Assert.Equal(5, GlobalDataKeeper.runtime.levelToPlay.num);
     }
 
-    // ================= 28 pause =================
+    // ================= pause =================
 
     [Fact]
     public void PauseOpensSettingsAndResumesPlay()

@@ -10,7 +10,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 2-6: progress kept across runs, energy, level updates, music and sounds, save helpers.</summary>
+/// <summary>Progress kept across runs, energy, level updates, music and sounds, save helpers.</summary>
 public class ProgressTests
 {
     [Fact]
