@@ -44,7 +44,7 @@ public class AdController : MonoBehaviour {
     public static int getHeight() 
     {
         int adHeight;
-        float curScreenHeight = (float)Screen.height;
+        float curScreenHeight = Screen.height;
         if (curScreenHeight < 800)
             adHeight = 50;
         else if (curScreenHeight < 960)

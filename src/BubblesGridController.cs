@@ -401,7 +401,7 @@ public class BubblesGridController : MonoBehaviour, IUndo {
             }
         }
         float timeBetweenGenerationDestroy = GameScreenConsts.TimeBetweenGenerationDestroy; 
-        float maxTimeDestroying = (((float)BubbleUtils.getMaxGeneration(forDestroy)) + 1) * timeBetweenGenerationDestroy;
+        float maxTimeDestroying = (BubbleUtils.getMaxGeneration(forDestroy) + 1) * timeBetweenGenerationDestroy;
         // Up to 49 bubbles fall with physics; 50 or more are destroyed in a staggered order from
         // the lowest row up, 0.021 s apart.
         if (forFalling.Count < 50) {
@@ -427,7 +427,7 @@ public class BubblesGridController : MonoBehaviour, IUndo {
         }
         foreach (Bubble destroyBubble in forDestroy) {
             float timeDestroying = 0;
-            timeDestroying = (((float)destroyBubble.getDestroyGeneration()) + 1) * timeBetweenGenerationDestroy;
+            timeDestroying = (destroyBubble.getDestroyGeneration() + 1) * timeBetweenGenerationDestroy;
             destroyBubble.destoy(timeDestroying, _birdController);
         }
         _scoreStriker.refreshStrike(forDestroy, forFalling);

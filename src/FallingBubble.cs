@@ -35,7 +35,7 @@ public class FallingBubble : MonoBehaviour {
 		bubble.changeLayer("Falling");
 		bubble.sprite.ParentHasChanged();
 		bubble.label.ParentHasChanged();
-		bubble.sprite.depth = (int)NGUIDepthConsts.FallingBubble;
+		bubble.sprite.depth = NGUIDepthConsts.FallingBubble;
 
 		if(Random.Range(0, 2) == 0) {
 			course = -1;

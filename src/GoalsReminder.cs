@@ -17,7 +17,7 @@ public class GoalsReminder : MonoBehaviour {
     /// </summary>
     public void init() {
         var goal = GlobalDataKeeper.runtime.selectedLevel.staticInfo.goal;
-        if ((int)goal.type != 0 && !goal.isCompleted) {
+        if (goal.type != GoalInfo.GoalType.None && !goal.isCompleted) {
             _isShowable = true;
         }
         labelGoal.text = goal.text;

@@ -50,7 +50,7 @@ public class MovingBubble : MonoBehaviour {
 		_collider.radius = GameScreenConsts.MovingBubbleColliderRadius * bubble.sprite.transform.localScale.x;
 		_collider.center = _speed.normalized * GameScreenConsts.DiameterBubble * (GameScreenConsts.BubbleColliderRadius - GameScreenConsts.MovingBubbleColliderRadius);
 
-		bubble.sprite.depth = (int)NGUIDepthConsts.MovingBubble;
+		bubble.sprite.depth = NGUIDepthConsts.MovingBubble;
 		bubble.changeLayer("MovingBubble");
 		// Pulled toward the camera, so it draws above the grid.
 		transform.localPosition -= new Vector3(0, 0, 5);
@@ -64,7 +64,7 @@ public class MovingBubble : MonoBehaviour {
 		GameObject someBubble = bubbleCreator.createBubble(indexBubble, "Default", false, null).gameObject;
 		someBubble.transform.localScale *= GameScreenConsts.ScaleBubbleGrid / GameScreenConsts.ScaleLemur;
 		someBubble.transform.localPosition = localPosition;
-		someBubble.GetComponent<Bubble>().sprite.depth = (int)NGUIDepthConsts.BubbleInHand;
+		someBubble.GetComponent<Bubble>().sprite.depth = NGUIDepthConsts.BubbleInHand;
 		someBubble.GetComponent<Bubble>().setGridController(gridController);
 		return someBubble.AddComponent<MovingBubble>();
 	}

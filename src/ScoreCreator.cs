@@ -24,7 +24,7 @@ public class ScoreCreator : MonoBehaviour
     {
         ScoreController.runtime.addScore(score);
 
-        GameObject go_score = _scorePool.PopScore() as GameObject;
+        GameObject go_score = _scorePool.PopScore();
 
         // Reparenting can change the scale, so the prefab's local scale is saved and restored.
         Vector3 lastScale = go_score.transform.localScale;

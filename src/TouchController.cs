@@ -15,7 +15,7 @@ public class TouchController : MonoBehaviour
         Input.simulateMouseWithTouches = true;
         // The input area shrinks by the ad banner height and shifts up by half of it, so its top
         // edge stays put and taps on the ad are ignored.
-        transform.localScale -= new Vector3(0, (float)AdController.getHeight(), 0);
+        transform.localScale -= new Vector3(0, AdController.getHeight(), 0);
         transform.localPosition += new Vector3(0, AdController.getHeight() / 2f, 0);
     }
 

@@ -35,7 +35,7 @@ public class WinGoals : BaseWindow
 
         // Mode is a static field that callers set before opening the window; Awake reads it once,
         // so changing it later has no effect on an open window.
-        if ((int) mode == (int) VisualMode.GoalsList)
+        if (mode == VisualMode.GoalsList)
         {
             goalsList_GO.SetActive(true);
 

@@ -52,7 +52,7 @@ public class WinLevelSelect : BaseWindow
                 if (GlobalDataKeeper.newLevelOpened)
                 {
                     GlobalDataKeeper.newLevelOpened = false;
-                    newLevelParticles = (GameObject)Instantiate(prefab_newLevelParticles) as  GameObject;
+                    newLevelParticles = (GameObject)Instantiate(prefab_newLevelParticles);
                     newLevelParticles.transform.position = btnLevels[i].transform.position;
                     newLevelParticles.SetActive(true);
                 }
