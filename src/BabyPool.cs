@@ -12,8 +12,7 @@ public class BabyPool : MonoBehaviour
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject go = createBaby();
-            freeBabies.Add(go);
+            freeBabies.Add(createBaby());
         }
     }
 
@@ -27,8 +26,7 @@ public class BabyPool : MonoBehaviour
             return filo;
         }
 
-        GameObject go = createBaby();
-        return go;
+        return createBaby();
     }
 
     public void Push(GameObject go_score)

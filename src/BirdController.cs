@@ -57,8 +57,7 @@ public class BirdController : MonoBehaviour, IUndo
     /// </summary>
     public void revertState()
     {
-        int state = _states.Pop();
-        _countAvailableBubbles = state;
+        _countAvailableBubbles = _states.Pop();
 
         refreshCountBubbles();
 

@@ -426,8 +426,7 @@ public class BubblesGridController : MonoBehaviour, IUndo {
             }
         }
         foreach (Bubble destroyBubble in forDestroy) {
-            float timeDestroying = 0;
-            timeDestroying = (destroyBubble.getDestroyGeneration() + 1) * timeBetweenGenerationDestroy;
+            float timeDestroying = (destroyBubble.getDestroyGeneration() + 1) * timeBetweenGenerationDestroy;
             destroyBubble.destoy(timeDestroying, _birdController);
         }
         _scoreStriker.refreshStrike(forDestroy, forFalling);

@@ -7,9 +7,7 @@ public class GridElementsPosition
 
     public Vector2 getGridPosition(BubblesGridController gridController)
     {
-        int height = gridController.height;
-
-        return getGridPosition(height);
+        return getGridPosition(gridController.height);
     }
 
     /// <summary>

@@ -131,7 +131,7 @@ public class GridScroller : MonoBehaviour {
         GridElementsPosition gridElementsPosition = new GridElementsPosition();
         var gridPosition = gridElementsPosition.getGridPosition(_gridController);
 
-        var tween = TweenPosition.Begin(GridObject, Math.Abs(gridPosition.y - GridObject.transform.localPosition.y) / SpeedScroll, gridPosition);
+        TweenPosition.Begin(GridObject, Math.Abs(gridPosition.y - GridObject.transform.localPosition.y) / SpeedScroll, gridPosition);
     }
 
     /// <summary>

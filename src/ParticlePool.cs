@@ -70,8 +70,7 @@ public class ParticlePool : MonoBehaviour {
 			return instance;
 		}
 
-		GameObject result = create(type);
-		return result;
+		return create(type);
 	}
 
 	/// <summary>

@@ -57,7 +57,6 @@ public class ScoreCreator : MonoBehaviour
         ScoreController.runtime.addScore(score);
 
         GameObject go_score = (GameObject)Instantiate(PrefabsStorage.runtime.BonusScore);
-        UILabel label_score = go_score.GetComponent<UILabel>();
 
         Vector3 lastScale = go_score.transform.localScale;
         go_score.transform.parent = parent;

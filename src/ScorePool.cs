@@ -13,8 +13,7 @@ public class ScorePool : MonoBehaviour
     {
         for (int i = 0; i < count; i++)
         {
-            GameObject obj = createScore();
-            freeScores.Add(obj);
+            freeScores.Add(createScore());
         }
     }
 
@@ -33,8 +32,7 @@ public class ScorePool : MonoBehaviour
         }
         else
         {
-            GameObject newScore = createScore();
-            return newScore;
+            return createScore();
         }
     }
 
@@ -58,8 +56,6 @@ public class ScorePool : MonoBehaviour
     {
         GameObject go_score = (GameObject)Instantiate(PrefabsStorage.runtime.SimpleScore);
         go_score.SetActive(false);
-
-        UILabel label_score = go_score.GetComponent<UILabel>();
 
         // Reparenting keeps world scale, so the local scale is restored to keep the prefab's size.
         Vector3 lastScale = go_score.transform.localScale;

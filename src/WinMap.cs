@@ -225,7 +225,6 @@ public class WinMap : BaseWindow
             // backward segment plays "back" plus the island being left. Going from 3 to 1 plays
             // "back3" and then "back2".
             go_headAnim.animation.Play(prefixAnimation + (i + (forward ? 1 : 0)).ToString());
-            Vector3 curPos = go_headAnim.transform.localPosition;
             while (go_headAnim.animation.isPlaying)
             {
                 if (this.clicked)
@@ -265,7 +264,6 @@ public class WinMap : BaseWindow
         LemurHead.SetActive(false);
         int lastOpenedChapter = (GlobalDataKeeper.runtime.levelToPlay.num - 1) / OverallConsts.CountLevelsInPack;
         int curChapter = Common.levelToIsland(PlayerPrefs.GetInt("lemur_head_Island_onLevel", 1));
-        int curDotNum = 0;
         GameObject curDotParent = new GameObject("Dots_" + (lastOpenedChapter + 1).ToString("D2"));
         curDotParent.transform.parent = LemurHead.transform.parent;
         curDotParent.transform.localPosition = LemurHead.transform.localPosition;
@@ -727,8 +725,6 @@ public class WinMap : BaseWindow
             int maxButtonsCount = 40;
             int curButtonsCount = (int)(Screen.height * 0.9f / maxButtonsCount);
             int buttonHeight = curButtonsCount * 2;
-            int fontSize = GUI.skin.button.fontSize;
-            FontStyle fontStyle = GUI.skin.button.fontStyle;
             GUI.skin.button.fontSize = curButtonsCount;
             GUI.skin.button.fontStyle = FontStyle.Bold;
             string serverName = PlayerPrefs.HasKey("ReleaseLevelServer") ? "Release" : "Development";
