@@ -38,7 +38,7 @@ public class BirdController : MonoBehaviour, IUndo
 
         LevelInfo selectedLevel = GlobalDataKeeper.runtime.selectedLevel;
         // A bought extra-bubbles boost adds 8 shots at level start, e.g. 30 becomes 38.
-        _countAvailableBubbles = selectedLevel.staticInfo.bubblesCount + (BoostController.boostIsBought(BoostInfo.Type.B_EXTRA_BBLS) ? 8 : 0);
+        _countAvailableBubbles = selectedLevel.staticInfo.bubblesCount + (BoostController.boostIsBought(BoostInfo.Type.B_EXTRA_BBLS) ? GameScreenConsts.CountExtraBubble : 0);
 
         refreshCountBubbles();
 

@@ -33,7 +33,7 @@ public class BoostController
             }
             else if (boost.getType() == BoostInfo.Type.B_EXTRA_BBLS)
             {
-                birdController.addExtraBubbles(8);
+                birdController.addExtraBubbles(GameScreenConsts.CountExtraBubble);
             }
             else
             {
@@ -41,15 +41,15 @@ public class BoostController
                 // cover them.
                 if (boost.getType() == BoostInfo.Type.B_MATCHING_BUBBLES)
                 {
-                    queueBubbles.addBoostBubbles(38, 2, true);
+                    queueBubbles.addBoostBubbles((int)BubbleTypes.Mathcing, 2, true);
                 }
                 else if (boost.getType() == BoostInfo.Type.B_BOMB_BUBBLE)
                 {
-                    queueBubbles.addBoostBubbles(39, 2, true);
+                    queueBubbles.addBoostBubbles((int)BubbleTypes.TNT, 2, true);
                 }
                 else if (boost.getType() == BoostInfo.Type.B_BREAK_STONE)
                 {
-                    queueBubbles.addBoostBubbles(37, 2, true);
+                    queueBubbles.addBoostBubbles((int)BubbleTypes.StoneBreaker, 2, true);
                 }
                 else
                 {

@@ -175,9 +175,9 @@ public class Bubble : MonoBehaviour {
                         winLoseController.sludgedBaby();
                     }
 
-                    // Converts the chosen neighbour into bubble type 26, updating the counters for
+                    // Converts the chosen neighbour into a sludge bubble, updating the counters for
                     // both the old and new types.
-                    BubbleCreator.changeBubble( newBubble, 26, true, counterTypes );
+                    BubbleCreator.changeBubble( newBubble, (int)BubbleTypes.Sludge, true, counterTypes );
                 }
 
             } else {

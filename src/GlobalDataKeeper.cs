@@ -718,7 +718,7 @@ public class GlobalDataKeeper : MonoBehaviour
     private void PlayerPrefsCorrection()
     {
         int fillbyValue = -1;
-        for (int levelIndex = 1; levelIndex <= OverallConsts.CountLevels/OverallConsts.CountLevelsInPack; levelIndex++)
+        for (int levelIndex = 1; levelIndex <= OverallConsts.CountIsland; levelIndex++)
         {
             string key = "lemur_head_animation_showed_" + levelIndex;
             int val = PlayerPrefs.GetInt(key, 0);

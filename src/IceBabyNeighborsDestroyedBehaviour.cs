@@ -18,19 +18,19 @@ public class IceBabyNeighborsDestroyedBehaviour : NeighborsDestroyedBehaviour
     {
         // Maps each colour 0–6 to the bubble index that keeps a baby and takes that colour; the
         // order is not sequential.
-        switch ((int)color)
+        switch (color)
         {
-            case 0: return 17;
-            case 1: return 22;
-            case 2: return 21;
-            case 3: return 18;
-            case 4: return 19;
-            case 5: return 16;
-            case 6: return 20;
+            case Bubble.ColorBubble.Cyan: return (int)BubbleTypes.PrisonCyan;
+            case Bubble.ColorBubble.Yellow: return (int)BubbleTypes.PrisonYellow;
+            case Bubble.ColorBubble.Red: return (int)BubbleTypes.PrisonRed;
+            case Bubble.ColorBubble.Green: return (int)BubbleTypes.PrisonGreen;
+            case Bubble.ColorBubble.Orange: return (int)BubbleTypes.PrisonOrange;
+            case Bubble.ColorBubble.Blue: return (int)BubbleTypes.PrisonBlue;
+            case Bubble.ColorBubble.Pink: return (int)BubbleTypes.PrisonPink;
         }
 
-        // Unknown colours log an error and fall back to 17, the entry for colour 0.
+        // Unknown colours log an error and fall back to the entry for Cyan.
         Debug.LogError("Not Correct COLOR");
-        return 17;
+        return (int)BubbleTypes.PrisonCyan;
     }
 }

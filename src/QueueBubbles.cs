@@ -37,11 +37,11 @@ public class QueueBubbles :IUndo
         if (BoostController.boostIsBought(BoostInfo.Type.B_BOMB_BUBBLE))
         {
             // Puts two boost bubbles at the front without asking the bird to take bubbles.
-            addBoostBubbles(39, 2, false);
+            addBoostBubbles((int)BubbleTypes.TNT, 2, false);
         }
         if (BoostController.boostIsBought(BoostInfo.Type.B_MATCHING_BUBBLES))
         {
-            addBoostBubbles(38, 2, false);
+            addBoostBubbles((int)BubbleTypes.Mathcing, 2, false);
         }
     }
 

@@ -519,7 +519,7 @@ public class WinMap : BaseWindow
                 // A friend's chapter is derived from their currentLevel + 1. Anything past the
                 // last chapter is clamped onto it, so chapterBtn is never indexed out of range.
                 int currentChapter = (si.currentLevel+1) / OverallConsts.CountLevelsInPack;
-                int countChapters = OverallConsts.CountLevels / OverallConsts.CountLevelsInPack;
+                int countChapters = OverallConsts.CountIsland;
                 if (currentChapter >= countChapters)
                 {
                     currentChapter = countChapters - 1;
