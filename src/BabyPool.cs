@@ -29,18 +29,18 @@ public class BabyPool : MonoBehaviour
         return createBaby();
     }
 
-    public void Push(GameObject go_score)
+    public void Push(GameObject go_baby)
     {
-        go_score.SetActive(false);
+        go_baby.SetActive(false);
         // Scale is saved and restored around reparenting so the size does not change with the new
         // parent's scale.
-        Vector3 scale = go_score.transform.localScale;
+        Vector3 scale = go_baby.transform.localScale;
 
-        go_score.transform.parent = GameObjectStorages.runtime.FallingBabyParent;
-        go_score.transform.localPosition = Vector3.zero;
+        go_baby.transform.parent = GameObjectStorages.runtime.FallingBabyParent;
+        go_baby.transform.localPosition = Vector3.zero;
 
-        go_score.transform.localScale = scale;
-        freeBabies.Add(go_score);
+        go_baby.transform.localScale = scale;
+        freeBabies.Add(go_baby);
     }
 
     private GameObject createBaby()

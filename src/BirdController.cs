@@ -42,9 +42,9 @@ public class BirdController : MonoBehaviour, IUndo
 
         refreshCountBubbles();
 
-        MovingBubble newSprite = _queueBubbles.getBirdBubble();
-        newSprite.transform.localPosition = bubblePosition;
-        newSprite.bubble.sprite.depth = NGUIDepthConsts.BubbleBetweenBridAndLemur;
+        MovingBubble birdComp = _queueBubbles.getBirdBubble();
+        birdComp.transform.localPosition = bubblePosition;
+        birdComp.bubble.sprite.depth = NGUIDepthConsts.BubbleBetweenBridAndLemur;
     }
 
     public void saveState()

@@ -14,7 +14,7 @@ public class LightningContiguityBehaviour : ContiguityBehaviour
     public override List<Bubble> contiguity(Bubble bubble, Bubble newBubble, GridScroller gridScroller, BirdController birdControlle, WinLoseController winLoseController)
     {
         BubblesGridController gridController = bubble.getGridController();
-        List<Bubble> grid = gridController.getString(bubble);
+        List<Bubble> bubbleString = gridController.getString(bubble);
 
         // The hit bubble gets generation 0 and bubbles along its row get 2, 4, 6 by distance, so
         // the pop ripples outward both ways.
@@ -22,13 +22,13 @@ public class LightningContiguityBehaviour : ContiguityBehaviour
         bubble.setDestroyGeneration(index);
         index = 1;
 
-        // grid is indexed by column, so it must hold CountBubblesInString entries; empty cells are
-        // null and skipped, but their distance still counts.
+        // bubbleString is indexed by column, so it must hold CountBubblesInString entries; empty
+        // cells are null and skipped, but their distance still counts.
         for (int i = bubble.getNumberColumn() + 1; i < GameScreenConsts.CountBubblesInString; i++)
         {
-            if (grid[i] != null)
+            if (bubbleString[i] != null)
             {
-                grid[i].setDestroyGeneration(index * 2);
+                bubbleString[i].setDestroyGeneration(index * 2);
             }
 
             index++;
@@ -37,16 +37,16 @@ public class LightningContiguityBehaviour : ContiguityBehaviour
         index = 1;
         for (int i = bubble.getNumberColumn() - 1; i >= 0; i--)
         {
-            if (grid[i] != null)
+            if (bubbleString[i] != null)
             {
-                grid[i].setDestroyGeneration(index * 2);
+                bubbleString[i].setDestroyGeneration(index * 2);
             }
 
             index++;
         }
 
         List<Bubble> resultBubbles = new List<Bubble>();
-        foreach (Bubble b in grid)
+        foreach (Bubble b in bubbleString)
         {
             if (b != null)
             {

@@ -124,8 +124,8 @@ public class EnshrinedBubblesController {
 			}
 		}
 
-		List<Bubble> withoutDistance = _gridController.getNeighbors(needCheck);
-		calculateEnshrinedNeighbors(withoutDistance, needCheck);
+		List<Bubble> withDistance = _gridController.getNeighbors(needCheck);
+		calculateEnshrinedNeighbors(withDistance, needCheck);
 
 		List<Bubble> forDestroy = new List<Bubble>();
 

@@ -368,7 +368,7 @@ public class GlobalDataKeeper : MonoBehaviour
 
     private void unpackLevelsZip() {
         using ZipInputStream zipStream = new ZipInputStream(File.OpenRead(updatesZipFilePath));
-        ZipEntry location;
+        ZipEntry entry;
         // The trailing separator makes the StartsWith test reject sibling folders sharing the
         // prefix, such as LevelsXml2.
         string baseFullPath = Path.GetFullPath(updatesDirectory);
@@ -377,20 +377,20 @@ public class GlobalDataKeeper : MonoBehaviour
             baseFullPath += Path.DirectorySeparatorChar;
         }
 
-        while ((location = zipStream.GetNextEntry()) != null)
+        while ((entry = zipStream.GetNextEntry()) != null)
         {
             // Directory entries have an empty file name and are skipped.
-            string fileName = Path.GetFileName(location.Name);
+            string fileName = Path.GetFileName(entry.Name);
             if (fileName != String.Empty)
             {
                 // Normalizes names: "level_3.xml" and "level3.xml" both become "Level_3.xml".
                 string targetPath = Path.GetFullPath(updatesDirectory +
-                    location.Name.Replace("level", "Level").Replace("_", string.Empty).Replace("Level", "Level_"));
+                    entry.Name.Replace("level", "Level").Replace("_", string.Empty).Replace("Level", "Level_"));
                 // Entries that resolve outside the updates directory, such as "../x.xml", are
                 // skipped.
                 if (!targetPath.StartsWith(baseFullPath, StringComparison.Ordinal))
                 {
-                    Debug.Log("skipping zip entry outside updates directory: " + location.Name);
+                    Debug.Log("skipping zip entry outside updates directory: " + entry.Name);
                     continue;
                 }
                 using (FileStream streamWriter = File.Create(targetPath))
@@ -718,13 +718,13 @@ public class GlobalDataKeeper : MonoBehaviour
     private void PlayerPrefsCorrection()
     {
         int fillbyValue = -1;
-        for (int levelIndex = 1; levelIndex <= OverallConsts.CountIsland; levelIndex++)
+        for (int packIndex = 1; packIndex <= OverallConsts.CountIsland; packIndex++)
         {
-            string key = "lemur_head_animation_showed_" + levelIndex;
+            string key = "lemur_head_animation_showed_" + packIndex;
             int val = PlayerPrefs.GetInt(key, 0);
             if (val != 0)
             {
-                fillbyValue = levelIndex;
+                fillbyValue = packIndex;
             }
             PlayerPrefs.DeleteKey(key);
         }

@@ -73,12 +73,12 @@ public class LeaderBoard : MonoBehaviour {
             addAvatar();
             LeaderBoard_Avatar cur = _avatars[_avatars.Count - 1];
             int maxScore = 0;
-            UserInformation myFB = new UserInformation();
+            UserInformation topFriend = new UserInformation();
             foreach (KeyValuePair<UserInformation, int> pair in _friends)
                 if (maxScore < pair.Value) 
                 {
                     maxScore = pair.Value;
-                    myFB = pair.Key;
+                    topFriend = pair.Key;
                 }
             if (playerScore > maxScore)
             {
@@ -100,21 +100,21 @@ public class LeaderBoard : MonoBehaviour {
             }
             else
             {
-                int spaceIndex = myFB.name.IndexOf(' ');
-                cur.nameLabel.text = spaceIndex >= 0 ? myFB.name.Remove(spaceIndex) : myFB.name;
+                int spaceIndex = topFriend.name.IndexOf(' ');
+                cur.nameLabel.text = spaceIndex >= 0 ? topFriend.name.Remove(spaceIndex) : topFriend.name;
                 cur.nameLabel.color = Color.white;
                 cur.score.text = maxScore.ToString();
                 cur.picture.color = Color.white;
                 cur.picture.spriteName = "icon-user";
                 cur.picture.MakePixelPerfect();
-                GameObject avatar = WinMap.runtime.createPlayerAvatarGO(cur.transform, myFB.avatar);
+                GameObject avatar = WinMap.runtime.createPlayerAvatarGO(cur.transform, topFriend.avatar);
                 avatar.transform.FindChild("bg").gameObject.SetActive(true);
                 avatar.transform.localPosition = cur.picture.transform.localPosition;
                 avatar.transform.localScale = Vector3.one;
                 avatar.transform.FindChild("bg").transform.localScale = cur.picture.transform.localScale;
                 avatar.transform.FindChild("avatar").transform.localScale = cur.picture.transform.localScale * 0.9f;
                 cur.picture.gameObject.SetActive(false);
-                _friends.Remove(myFB);
+                _friends.Remove(topFriend);
             }
         }
         if (playerScore > 0)

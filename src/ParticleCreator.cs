@@ -14,11 +14,11 @@ public class ParticleCreator : MonoBehaviour {
 	public static ParticleCreator runtime {
 		get {
 			if(_runtime == null) {
-				GameObject btnHolder = new GameObject();
-				_runtime = btnHolder.AddComponent<ParticleCreator>();
-				_particlePool = btnHolder.AddComponent<ParticlePool>();
+				GameObject holder = new GameObject();
+				_runtime = holder.AddComponent<ParticleCreator>();
+				_particlePool = holder.AddComponent<ParticlePool>();
 				_particlePool.init();
-				btnHolder.name = _runtime.GetType().ToString();
+				holder.name = _runtime.GetType().ToString();
 			}
 			return _runtime;
 		}

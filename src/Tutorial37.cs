@@ -16,8 +16,8 @@ public class Tutorial37 : Tutorial
         {
             // This points sideways at the last bubble of the bottom row.
             int index = bubbles.Count - 1;
-            Bubble lightingBubble = bubbles[index];
-            Vector3 pos = lightingBubble.transform.position;
+            Bubble sneakPeekBubble = bubbles[index];
+            Vector3 pos = sneakPeekBubble.transform.position;
             Vector3 rotation = new Vector3(0, 0, -90);
             float ident = 30;
             float delta = 40;

@@ -16,8 +16,8 @@ public class Tutorial43 : Tutorial
         if (bubbles.Count != 0)
         {
             int index = (bubbles.Count - 1) / 2;
-            Bubble lightingBubble = bubbles[index];
-            Vector3 pos = lightingBubble.transform.position;
+            Bubble stoneBubble = bubbles[index];
+            Vector3 pos = stoneBubble.transform.position;
             Vector3 rotation = new Vector3(0, 0, -90);
             float ident = 30;
             float delta = 40;

@@ -17,8 +17,8 @@ public class Tutorial49 : Tutorial
         if (bubbles.Count != 0)
         {
             int index = (bubbles.Count - 1) / 3;
-            Bubble lightingBubble = bubbles[index];
-            Vector3 pos = lightingBubble.transform.position;
+            Bubble sludgeBubble = bubbles[index];
+            Vector3 pos = sludgeBubble.transform.position;
             Vector3 rotation = new Vector3(0, 0, 0);
             float ident = 30;
             float delta = 40;

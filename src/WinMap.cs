@@ -407,18 +407,18 @@ public class WinMap : BaseWindow
 
     public GameObject createPlayerAvatarGO(Transform parent, Texture playerAvatar)
     {
-        GameObject currentNavbarLink = Instantiate(Resources.Load("Prefabs/Interface/PlayerAvatar")) as GameObject;
-        currentNavbarLink.name = "PlayerAvatar";
-        currentNavbarLink.transform.parent = parent;
-        currentNavbarLink.transform.localScale = Vector3.one;
-        currentNavbarLink.transform.localPosition = Vector3.zero;
-        currentNavbarLink.transform.FindChild("bg").gameObject.SetActive(false);
-        UITexture avatarTexture = currentNavbarLink.transform.FindChild("avatar").GetComponent<UITexture>();
+        GameObject playerAvatarGO = Instantiate(Resources.Load("Prefabs/Interface/PlayerAvatar")) as GameObject;
+        playerAvatarGO.name = "PlayerAvatar";
+        playerAvatarGO.transform.parent = parent;
+        playerAvatarGO.transform.localScale = Vector3.one;
+        playerAvatarGO.transform.localPosition = Vector3.zero;
+        playerAvatarGO.transform.FindChild("bg").gameObject.SetActive(false);
+        UITexture avatarTexture = playerAvatarGO.transform.FindChild("avatar").GetComponent<UITexture>();
 
         avatarTexture.mainTexture = playerAvatar;
         avatarTexture.MakePixelPerfect();
 
-        return currentNavbarLink;
+        return playerAvatarGO;
     }
     void centerOnIslandButton(GameObject btn, bool simulateClick = false)
     {

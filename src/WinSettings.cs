@@ -13,8 +13,8 @@ public class WinSettings : BaseWindow {
 		// In the interface scene the collider covers the whole screen to catch taps behind the
 		// window.
 		if(Application.loadedLevelName == "interface") {
-			var padders = GetComponent<BoxCollider>();
-			padders.size = new Vector3(Screen.width, Screen.height, 1);
+			var boxCollider = GetComponent<BoxCollider>();
+			boxCollider.size = new Vector3(Screen.width, Screen.height, 1);
 		}
 		// Sprites start in the "on" state; only the off state needs switching at start.
 		if(!GlobalDataKeeper.runtime.isSoundOn) {

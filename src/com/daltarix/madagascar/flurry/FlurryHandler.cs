@@ -161,17 +161,17 @@ namespace com.daltarix.madagascar.flurry
         {
             string saveLogName;
             int countBuy;
-            string num;
+            string countKey;
             Dictionary<string, string> list;
             FlurryInformer.Parameter[] parameters;
 
             saveLogName = boost.ToString();
-            num = saveLogName + "num";
+            countKey = saveLogName + "num";
             // Per-boost purchase count kept in PlayerPrefs under the boost name plus "num", so it
             // persists across sessions.
-            countBuy = PlayerPrefs.GetInt(num, 0);
+            countBuy = PlayerPrefs.GetInt(countKey, 0);
             countBuy += 1;
-            PlayerPrefs.SetInt(num, countBuy);
+            PlayerPrefs.SetInt(countKey, countBuy);
 
             parameters = new FlurryInformer.Parameter[]
             {
@@ -266,7 +266,7 @@ namespace com.daltarix.madagascar.flurry
         public void GetGoalCompleted(int NumOfLvl)
         {
             int currentLevel;
-            string num;
+            string attempts;
             Dictionary<string, string> dictList;
             FlurryInformer.Parameter[] parameters;
             int[] goalsCompleted;
@@ -286,9 +286,9 @@ namespace com.daltarix.madagascar.flurry
             dictList = _flurryInformer.getDictionaryParametersAndValues(parameters);
             // GoalAttempts is reported under the Attempts key.
             FlurryInformer.Parameter parameter = FlurryInformer.Parameter.GoalAttempts;
-            num = dictList[parameter.ToString()];
+            attempts = dictList[parameter.ToString()];
             dictList.Remove(parameter.ToString());
-            dictList.Add(FlurryInformer.Parameter.Attempts.ToString(), num);
+            dictList.Add(FlurryInformer.Parameter.Attempts.ToString(), attempts);
 
             FlurryWrapper.LogEventWithParametrs("goal_completed_" + currentLevel.ToString(), dictList);
 
